@@ -232,7 +232,7 @@ public class MenuManager : SingletonBehaviour<MenuManager>
 	{
 		if (Input.GetKey(KeyCode.Escape))
 		{
-			if (SingletonBehaviour<GameManager>.Instance.State == GameManager.EGameState.MenuWorld)
+			if (SingletonBehaviour<GameManager>.Instance.State == GameManager.EGameState.MainMenu)
 			{
 				if( Application.platform == RuntimePlatform.Android ||
 					Application.platform == RuntimePlatform.WP8Player) 

@@ -9,7 +9,8 @@ public class CharacterSkills : MonoBehaviour
 		BulletTime,
 		DoubleJump,
 		JetPack,
-		CoinBurst
+		CoinBurst,
+		berserk
 	}
 
 	public static CharacterSkills.ECharacterSkills CharacterState;

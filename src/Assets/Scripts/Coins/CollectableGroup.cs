@@ -1,0 +1,11 @@
+using UnityEngine;
+
+public class CollectableGroup : MonoBehaviour
+{
+	public enum GroupPosition
+	{
+		Left,
+		Middle,
+		Right,
+	}
+}

@@ -1,0 +1,6 @@
+public enum ECoinPresetType
+{
+	STRAIGHT,
+	JUMP,
+	HORIZONTAL_WAVE,
+}

@@ -1,0 +1,6 @@
+public enum EColliders
+{
+	NONE,
+	BOX_C,
+	MESH_C,
+}

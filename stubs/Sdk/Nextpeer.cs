@@ -1,0 +1,100 @@
+// Stand-in for the Nextpeer plugin: a plain stand-in (no network; launching the dashboard starts one local tournament).
+using System;
+using UnityEngine;
+
+public enum NPNotificationPosition { TOP }
+
+public enum NPRankingDisplayStyle { FRIENDS }
+
+public class NPGameSettings
+{
+	public NPNotificationPosition NotificationPosition;
+	public NPRankingDisplayStyle RankingDisplayStyle;
+}
+
+public class NPTournamentStartDataContainer
+{
+	public string TournamentUuid;
+	public string TournamentName;
+}
+
+public class NPTournamentEndDataContainer
+{
+}
+
+public class NPTournamentCustomMessageContainer
+{
+}
+
+public class NPTournamentStatusInfo
+{
+}
+
+public static class Nextpeer
+{
+	public static event Action DashboardWillAppear;
+	public static event Action DashboardDidAppear;
+	public static event Action DashboardWillDisappear;
+	public static event Action DashboardDidDisappear;
+	public static event Action DashboardDidReturnToGame;
+	public static event Action<NPTournamentStartDataContainer> WillTournamentStartWithDetails;
+	public static event Action<NPTournamentStartDataContainer> DidTournamentStartWithDetails;
+	public static event Action<NPTournamentCustomMessageContainer> DidReceiveTournamentCustomMessage;
+	public static event Action DidTournamentEnd;
+	public static event Action<NPTournamentEndDataContainer> DidReceiveTournamentResults;
+	public static event Action<NPTournamentStatusInfo> DidReceiveTournamentStatus;
+
+	public static uint LastReportedScore;
+
+	static bool inTournament;
+	static int tournaments;
+
+	public static void Init(string gameKey, NPGameSettings settings)
+	{
+		Debug.Log("Nextpeer: init");
+	}
+
+	public static bool IsCurrentlyInTournament()
+	{
+		return inTournament;
+	}
+
+	// The dashboard opens, the player picks a tournament, the dashboard closes and the tournament starts.
+	public static void LaunchDashboard()
+	{
+		if (DashboardWillAppear != null) DashboardWillAppear();
+		if (DashboardDidAppear != null) DashboardDidAppear();
+		NPTournamentStartDataContainer start = new NPTournamentStartDataContainer();
+		start.TournamentUuid = "local-" + (++tournaments);
+		start.TournamentName = "Local tournament";
+		inTournament = true;
+		LastReportedScore = 0;
+		if (WillTournamentStartWithDetails != null) WillTournamentStartWithDetails(start);
+		if (DashboardWillDisappear != null) DashboardWillDisappear();
+		if (DashboardDidDisappear != null) DashboardDidDisappear();
+		if (DidTournamentStartWithDetails != null) DidTournamentStartWithDetails(start);
+	}
+
+	public static void ReportScoreForCurrentTournament(uint score)
+	{
+		if (inTournament) LastReportedScore = score;
+	}
+
+	public static void ReportControlledTournamentOverWithScore(uint score)
+	{
+		if (!inTournament) return;
+		LastReportedScore = score;
+		EndTournament();
+	}
+
+	public static void ReportForfeitForCurrentTournament()
+	{
+		if (inTournament) EndTournament();
+	}
+
+	static void EndTournament()
+	{
+		inTournament = false;
+		if (DidTournamentEnd != null) DidTournamentEnd();
+	}
+}

@@ -1,0 +1,81 @@
+// Stand-in for the Prime31 IAP Combo plugin: a plain stand-in (no network, no store products, nothing bought).
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+namespace Prime31
+{
+	public class IAPProduct
+	{
+		public string productId;
+		public string title;
+		public string price;
+		public string description;
+	}
+
+	public class GooglePurchase
+	{
+		public enum GooglePurchaseState { Purchased, Canceled, Refunded }
+
+		public string productId;
+		public GooglePurchaseState purchaseState;
+	}
+
+	public class AmazonItem
+	{
+		public string sku;
+		public string price;
+	}
+
+	public class AmazonReceipt
+	{
+		public string sku;
+	}
+
+	public static class IAP
+	{
+		static List<GooglePurchase> purchases = new List<GooglePurchase>();
+		static Action<List<IAPProduct>> productHandler;
+
+		public static List<GooglePurchase> androidPurchasedItems
+		{
+			get { return purchases; }
+		}
+
+		public static void init(string androidPublicKey)
+		{
+			Debug.Log("IAP: init");
+		}
+
+		// The store answers with no products; the owned purchases reported in androidPurchasedItems are consumed once the handler has seen them.
+		public static void requestProductData(string[] iosProductIdentifiers, string[] androidSkus, Action<List<IAPProduct>> completionHandler)
+		{
+			productHandler = completionHandler;
+			completionHandler(new List<IAPProduct>());
+			purchases.Clear();
+		}
+
+		public static void purchaseConsumableProduct(string productId, Action<bool, string> completionHandler)
+		{
+			completionHandler(false, "unpaid");
+		}
+
+		public static void purchaseNonconsumableProduct(string productId, Action<bool, string> completionHandler)
+		{
+			completionHandler(false, "unpaid");
+		}
+
+		// Nothing was bought on this device, so there is nothing to restore and the handler is not called.
+		public static void restoreCompletedTransactions(Action<string> completionHandler)
+		{
+			Debug.Log("IAP: restoreCompletedTransactions: nothing to restore");
+		}
+
+		// Test only: records a completed purchase and reports it to the game through the product data answer, as the store would.
+		public static void TestCompletePurchase(string productId)
+		{
+			purchases.Add(new GooglePurchase { productId = productId, purchaseState = GooglePurchase.GooglePurchaseState.Purchased });
+			if (productHandler != null) requestProductData(null, null, productHandler);
+		}
+	}
+}

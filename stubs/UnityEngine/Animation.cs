@@ -1,0 +1,138 @@
+// Stand-in for UnityEngine (Unity 4): legacy Animation and Mecanim Animator; state kept by name, nothing is animated.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public class AnimationClip : Object
+	{
+		public float length;
+	}
+
+	public class AnimationState
+	{
+		public string name;
+		public AnimationClip clip;
+		public float time, speed = 1f, weight;
+		public bool enabled;
+
+		public float length { get { return clip != null ? clip.length : 0f; } }
+		public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
+	}
+
+	public class Animation : Behaviour
+	{
+		public AnimationClip clip;
+		public bool playAutomatically = true;
+		[NonSerialized] Dictionary<string, AnimationState> states;
+
+		Dictionary<string, AnimationState> States { get { return states ?? (states = new Dictionary<string, AnimationState>()); } }
+
+		// A state per clip name, made on first use.
+		public AnimationState this[string name]
+		{
+			get
+			{
+				if (!States.TryGetValue(name, out AnimationState s))
+					States[name] = s = new AnimationState { name = name, clip = clip != null && clip.name == name ? clip : null };
+				return s;
+			}
+		}
+
+		public void AddClip(AnimationClip c, string newName) { this[newName].clip = c; }
+
+		public bool isPlaying { get { return States.Values.Any(s => s.enabled); } }
+		public bool IsPlaying(string name) { return States.TryGetValue(name, out AnimationState s) && s.enabled; }
+
+		public bool Play() { return clip != null && Play(clip.name); }
+
+		public bool Play(string name)
+		{
+			foreach (AnimationState s in States.Values) s.enabled = false;
+			AnimationState st = this[name];
+			st.enabled = true;
+			st.weight = 1f;
+			return true;
+		}
+
+		public void CrossFade(string name, float fadeLength = 0.3f) { Play(name); }
+
+		public void Stop()
+		{
+			foreach (AnimationState s in States.Values)
+			{
+				s.enabled = false;
+				s.time = 0f;
+			}
+		}
+
+		public void Stop(string name)
+		{
+			this[name].enabled = false;
+			this[name].time = 0f;
+		}
+
+		public void Rewind() { foreach (AnimationState s in States.Values) s.time = 0f; }
+		public void Rewind(string name) { this[name].time = 0f; }
+	}
+
+	public class RuntimeAnimatorController : Object
+	{
+	}
+
+	public struct AnimatorStateInfo
+	{
+		public int nameHash, tagHash;
+		public float normalizedTime, length;
+
+		public bool IsName(string name) { return nameHash != 0 && Animator.StateHash(name) == nameHash; }
+		public bool IsTag(string tag) { return tagHash != 0 && Animator.StringToHash(tag) == tagHash; }
+	}
+
+	public class Animator : Behaviour
+	{
+		public RuntimeAnimatorController runtimeAnimatorController;
+		public float speed = 1f;
+		public bool applyRootMotion;
+		[NonSerialized] Dictionary<string, float> parameters;
+		[NonSerialized] AnimatorStateInfo current;
+
+		Dictionary<string, float> Params { get { return parameters ?? (parameters = new Dictionary<string, float>()); } }
+
+		public void SetBool(string name, bool value) { Params[name] = value ? 1f : 0f; }
+		public bool GetBool(string name) { return GetFloat(name) != 0f; }
+		public void SetFloat(string name, float value) { Params[name] = value; }
+		public float GetFloat(string name) { return Params.TryGetValue(name, out float v) ? v : 0f; }
+		public void SetInteger(string name, int value) { Params[name] = value; }
+		public int GetInteger(string name) { return (int)GetFloat(name); }
+		public void SetTrigger(string name) { Params[name] = 1f; }
+		public void ResetTrigger(string name) { Params[name] = 0f; }
+
+		// No state machine runs: the current state is the one last played.
+		public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
+		{
+			current = new AnimatorStateInfo { nameHash = StateHash(stateName), normalizedTime = normalizedTime };
+		}
+
+		public void CrossFade(string stateName, float transitionDuration, int layer = -1) { Play(stateName, layer); }
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return current; }
+		public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
+		public bool IsInTransition(int layerIndex) { return false; }
+
+		// Unity 4 state names are "Layer.State"; a bare name is in the base layer.
+		internal static int StateHash(string name) { return StringToHash(name.Contains('.') ? name : "Base Layer." + name); }
+
+		// CRC-32 of the name, as Unity hashes names.
+		public static int StringToHash(string name)
+		{
+			uint crc = 0xFFFFFFFF;
+			foreach (char ch in name)
+			{
+				crc ^= (byte)ch;
+				for (int k = 0; k < 8; k++) crc = (crc & 1) != 0 ? (crc >> 1) ^ 0xEDB88320 : crc >> 1;
+			}
+			return (int)~crc;
+		}
+	}
+}
