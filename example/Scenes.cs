@@ -9,6 +9,7 @@ public static partial class Scenes
 		Host.RegisterScene(0, "Loading", Loading);
 		Host.RegisterScene(1, "Day", Game);
 		Host.RegisterScene(2, "Night", Game);
+		RegisterLevels();
 	}
 
 	static void Loading()
@@ -25,6 +26,9 @@ public static partial class Scenes
 		Services();
 		World();
 		Player();
+		Combat();
+		TrackPieces();
+		Levels();
 		Build.FillAll();
 	}
 
