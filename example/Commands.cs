@@ -37,6 +37,9 @@ public static class Commands
 				case "untrigger/3":
 					Touch(Find(words[1]), words[2], "OnTriggerExit");
 					return;
+				case "collide/3":
+					Collide(Find(words[1]), words[2]);
+					return;
 				case "labels/1":
 					foreach (UILabel label in UnityEngine.Object.FindObjectsOfType(typeof(UILabel)))
 						output.WriteLine(label.name + ": " + label.text);
@@ -86,5 +89,32 @@ public static class Commands
 			other.SendMessage(message, ownCollider, SendMessageOptions.DontRequireReceiver);
 		if (temporary != null)
 			UnityEngine.Object.Destroy(temporary.gameObject);
+	}
+
+	// What physics does when two bodies hit: each gets OnCollisionEnter with the other's collider, the
+	// difference of their rigidbodies' velocities and a contact at OBJECT's place (NAME may be any ground).
+	static void Collide(GameObject target, string otherName)
+	{
+		var other = GameObject.Find(otherName);
+		GameObject temporary = null;
+		if (other == null || other.GetComponent<Collider>() == null)
+		{
+			other = temporary = new GameObject(otherName);
+			temporary.AddComponent<BoxCollider>();
+			temporary.transform.position = target.transform.position;
+		}
+		var contact = new ContactPoint { point = target.transform.position };
+		var velocity = Velocity(other) - Velocity(target);
+		target.SendMessage("OnCollisionEnter", new Collision { collider = other.GetComponent<Collider>(), relativeVelocity = velocity, contacts = new[] { contact } }, SendMessageOptions.DontRequireReceiver);
+		if (temporary == null && target.GetComponent<Collider>() != null)
+			other.SendMessage("OnCollisionEnter", new Collision { collider = target.GetComponent<Collider>(), relativeVelocity = -velocity, contacts = new[] { contact } }, SendMessageOptions.DontRequireReceiver);
+		if (temporary != null)
+			UnityEngine.Object.Destroy(temporary);
+	}
+
+	static Vector3 Velocity(GameObject body)
+	{
+		var rigidbody = body.GetComponent<Rigidbody>();
+		return rigidbody != null ? rigidbody.velocity : Vector3.zero;
 	}
 }

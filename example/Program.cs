@@ -12,5 +12,6 @@ public static class Program
 		string line;
 		while (!Host.QuitRequested && (line = Console.ReadLine()) != null && line.Trim() != "quit")
 			Commands.Run(line, Console.Out);
+		Host.Quit();
 	}
 }

@@ -33,6 +33,12 @@ public static partial class Scenes
 		board.PoinstText = Build.Label("Points", board.gameObject);
 		board.LevelLabel = Build.Label("Level", board.gameObject);
 		board.CharPanelCoinsText = Build.Label("HeroCoins", menu.HeroPanel);
+		board.LevelProgress = Build.Make("LevelProgress", board.gameObject, typeof(UISprite)).GetComponent<UISprite>();
+		// The store's buttons in one column: a bought one goes and the table closes the gap.
+		board.ShopTable = Build.Make("ShopTable", menu.ShopCoinsPanel, typeof(UITable)).GetComponent<UITable>();
+		board.ShopTable.columns = 1;
+		board.ShopAdsButton = Build.Make("RemoveAdsButton", board.ShopTable.gameObject, typeof(UISprite));
+		board.DoubleCoinsShopButtons = Build.Make("DoubleCoinsButton", board.ShopTable.gameObject, new Vector3(0, -100, 0), typeof(UISprite));
 
 		var settings = menu.SettingsPanel;
 		foreach (MuteSound.EMuteType type in Enum.GetValues(typeof(MuteSound.EMuteType)))
@@ -91,7 +97,9 @@ public static partial class Scenes
 		chests.PrizeAnimation = Animated("Prize", chests.ChestOpenPanel, "Show");
 		chests.Prizes = Array.ConvertAll(ChestPrizes, name => Build.Make(name, chests.PrizeAnimation.gameObject));
 
+		// The missions panel: the active set's three missions (not the list of all 30 achievements).
 		var missions = Build.Make("MenuAchivments", menu.MissionsPanel, typeof(MenuAchivments)).GetComponent<MenuAchivments>();
+		missions.MissionsEnabled = true;
 		missions.Titles = Build.Many<UILabel>("MissionTitle", missions.gameObject, 3);
 		missions.Decription = Build.Many<UILabel>("MissionDescription", missions.gameObject, 3);
 		missions.ProgressInfo = Build.Many<UILabel>("MissionProgress", missions.gameObject, 3);
@@ -100,14 +108,6 @@ public static partial class Scenes
 		missions.CountInfo = Build.Label("MissionCount", missions.gameObject);
 		missions.MultiplierInfo = Build.Label("MissionMultiplier", missions.gameObject);
 		missions.MissionSetInfo = Build.Label("MissionSet", missions.gameObject);
-		var grid = Build.Make("Grid", missions.gameObject, typeof(UIGrid));
-		missions.GridController = grid.GetComponent<UIGrid>();
-		missions.AchivmentsContent = grid.transform;
-		missions.ItemObject = Build.Make("Achievement", grid);
-		Build.Label("Label-Description", missions.ItemObject);
-		Build.Label("Label-Percent", missions.ItemObject);
-		Build.Make("Mission - ProgressBar", missions.ItemObject, typeof(UISprite));
-		Build.Make("Mission - Complete", missions.ItemObject);
 
 		// Before DailyChallenge: its Awake reads the atlas rect that MenuDailyChallange's Awake takes from Day0.
 		var calendar = Build.Make("MenuDailyChallange", menu.DailyPanel, typeof(MenuDailyChallange)).GetComponent<MenuDailyChallange>();
@@ -128,12 +128,13 @@ public static partial class Scenes
 		hunt.CountText = Build.Many<UILabel>("HuntCount", hunt.gameObject, 4);
 		hunt.HuntBackground = Build.Many<UISprite>("HuntBackground", hunt.gameObject, 4);
 		hunt.DoneMark = Build.Many<UISprite>("HuntDone", hunt.gameObject, 4);
-		// One target a hunt; Init also reads the entry after the last hunt once all are done.
-		hunt.Value = new[] { 10, 25, 50, 100, 100 };
+		// One target a hunt.
+		hunt.Value = new[] { 10, 25, 50, 100 };
 		hunt.NormalColor = Color.white;
 		hunt.DoneColor = Color.yellow;
 
-		Build.Make("ScoreScript", null, typeof(ScoreScript));
+		// Only the active missions count, and a set done brings the next one at once.
+		Build.Make("ScoreScript", null, typeof(ScoreScript)).GetComponent<ScoreScript>().OnlyMissions = true;
 		var summary = Build.Make("SummaryScreen", menu.SummaryPanel, typeof(SummaryScreenMgr)).GetComponent<SummaryScreenMgr>();
 		foreach (var field in typeof(SummaryScreenMgr).GetFields())
 			if (field.FieldType == typeof(UILabel))
@@ -155,6 +156,9 @@ public static partial class Scenes
 		hud.Hearts = Array.ConvertAll(Build.Many<UISprite>("Heart", hud.gameObject, 8), heart => heart.gameObject);
 		hud.SkillGlow = Build.Make("SkillGlow", hud.gameObject, typeof(UISprite), typeof(SkillGlow)).GetComponent<SkillGlow>();
 		hud.SkillGlow.Sprite = hud.SkillGlow.GetComponent<UISprite>();
+		// Shown after the last heart: its buttons send OnRevive and OnMenu to the Hud.
+		hud.RevivePanel = Build.Make("RevivePanel", hud.gameObject);
+		hud.ReviveLabel = Build.Label("Revive", hud.RevivePanel);
 
 		var daily = Build.Make("DailyChallenge", null, typeof(DailyChallenge)).GetComponent<DailyChallenge>();
 		daily.DailyInfo = Hidden("DailyInfo", hud.gameObject);

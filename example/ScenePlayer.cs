@@ -4,6 +4,13 @@ public static partial class Scenes
 {
 	static readonly string[] PartColliders = { "LeftCollider", "RightCollider", "FrontLeftCollider", "FrontRightCollider", "FrontCollider", "BufforCollider", "SurfaceCollider" };
 	static readonly string[] CameraTargets = { "Standard", "Lower", "HeightStandard", "MenuMale", "MenuFemale", "MenuHero", "Ufo", "Side", "Shoulder" };
+	// Where each camera target sits by the player (behind, lower, higher, the menu's as the run's, above, beside,
+	// over the shoulder); each looks at the player.
+	static readonly Vector3[] CameraPlaces =
+	{
+		new Vector3(0, 3, -6), new Vector3(0, 1.5f, -5), new Vector3(0, 5, -7), new Vector3(0, 3, -6), new Vector3(0, 3, -6),
+		new Vector3(0, 3, -6), new Vector3(0, 6, -8), new Vector3(8, 2, 0), new Vector3(0.8f, 2, -2.5f),
+	};
 
 	static void Player()
 	{
@@ -22,7 +29,10 @@ public static partial class Scenes
 
 		var targets = new Transform[CameraTargets.Length];
 		for (int i = 0; i < targets.Length; i++)
-			targets[i] = Build.Make(CameraTargets[i], player, new Vector3(0, 3, -6)).transform;
+		{
+			targets[i] = Build.Make(CameraTargets[i], player, CameraPlaces[i]).transform;
+			targets[i].LookAt(player.transform.position + Vector3.up);
+		}
 		GameObject.FindGameObjectWithTag("MainCamera").GetComponent<SmoothFollow>().Targets = targets;
 
 		var attack = Build.Make("AttackSystem", player, typeof(PlayerAttack), typeof(TargetDetector));

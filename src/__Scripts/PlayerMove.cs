@@ -177,6 +177,7 @@ public class PlayerMove : SingletonBehaviour<PlayerMove>
 			ScoreScript.Instance.OnAchivment(GAchievement.EAchivmentType.Roll);
 		_rollTimer = RollTime;
 		SetRollBox(true);
+		Audio.Instance.SpinAudio.Play();
 	}
 
 	void EndRoll()
@@ -271,6 +272,7 @@ public class PlayerMove : SingletonBehaviour<PlayerMove>
 		PlayerDx = 0f;
 		_animation.PlayDeath();
 		CharacterManager.Instance.PlayOnDie();
+		NGuiHud.Instance.ShowRevive();
 		Invoke("LoadMenu", RestartDelay);
 	}
 

@@ -77,13 +77,16 @@ public static class Nextpeer
 
 	public static void ReportScoreForCurrentTournament(uint score)
 	{
-		if (inTournament) LastReportedScore = score;
+		if (!inTournament) return;
+		LastReportedScore = score;
+		Debug.Log("Nextpeer: score " + score);
 	}
 
 	public static void ReportControlledTournamentOverWithScore(uint score)
 	{
 		if (!inTournament) return;
 		LastReportedScore = score;
+		Debug.Log("Nextpeer: tournament over, final score " + score);
 		EndTournament();
 	}
 

@@ -53,6 +53,7 @@ public static class PlayGameServices
 	public static void authenticate()
 	{
 		signedIn = true;
+		Debug.Log("PlayGameServices: signed in");
 		GPGManager.AuthenticationSucceeded("player");
 	}
 
@@ -66,6 +67,7 @@ public static class PlayGameServices
 		long best;
 		bool isHigh = !leaderboards.TryGetValue(leaderboardId, out best) || score > best;
 		if (isHigh) leaderboards[leaderboardId] = best = score;
+		Debug.Log("PlayGameServices: score " + score + " to " + leaderboardId + ": best " + best);
 		Dictionary<string, object> report = new Dictionary<string, object>();
 		report["isHighScoreForLocalPlayerAllTime"] = isHigh;
 		report["highScoreForLocalPlayerAllTime"] = new Dictionary<string, object> { { "value", best } };

@@ -47,22 +47,19 @@ namespace Prime31
 			Debug.Log("IAP: init");
 		}
 
-		// The store answers with no products; the owned purchases reported in androidPurchasedItems are consumed once the handler has seen them.
+		// No network: the store cannot be reached and the query fails (the handler gets null). Only once a test has reported a purchase
+		// does the store answer: no products, the owned purchases in androidPurchasedItems, consumed once the handler has seen them.
 		public static void requestProductData(string[] iosProductIdentifiers, string[] androidSkus, Action<List<IAPProduct>> completionHandler)
 		{
 			productHandler = completionHandler;
+			if (purchases.Count == 0)
+			{
+				Debug.Log("IAP: requestProductData: the store cannot be reached");
+				completionHandler(null);
+				return;
+			}
 			completionHandler(new List<IAPProduct>());
 			purchases.Clear();
-		}
-
-		public static void purchaseConsumableProduct(string productId, Action<bool, string> completionHandler)
-		{
-			completionHandler(false, "unpaid");
-		}
-
-		public static void purchaseNonconsumableProduct(string productId, Action<bool, string> completionHandler)
-		{
-			completionHandler(false, "unpaid");
 		}
 
 		// Nothing was bought on this device, so there is nothing to restore and the handler is not called.

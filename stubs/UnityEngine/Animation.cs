@@ -77,8 +77,11 @@ namespace UnityEngine
 		public void Rewind(string name) { this[name].time = 0f; }
 	}
 
+	// What the game reads back from the controller asset: the state it starts in and the states' tags.
 	public class RuntimeAnimatorController : Object
 	{
+		public string defaultState;
+		public Dictionary<string, string> tags = new Dictionary<string, string>();
 	}
 
 	public struct AnimatorStateInfo
@@ -109,14 +112,20 @@ namespace UnityEngine
 		public void SetTrigger(string name) { Params[name] = 1f; }
 		public void ResetTrigger(string name) { Params[name] = 0f; }
 
-		// No state machine runs: the current state is the one last played.
+		// No state machine runs: the current state is the one last played (at first the controller's default one).
 		public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
 		{
-			current = new AnimatorStateInfo { nameHash = StateHash(stateName), normalizedTime = normalizedTime };
+			string tag = null;
+			if (runtimeAnimatorController != null) runtimeAnimatorController.tags.TryGetValue(stateName, out tag);
+			current = new AnimatorStateInfo { nameHash = StateHash(stateName), tagHash = tag != null ? StringToHash(tag) : 0, normalizedTime = normalizedTime };
 		}
 
 		public void CrossFade(string stateName, float transitionDuration, int layer = -1) { Play(stateName, layer); }
-		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) { return current; }
+		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
+		{
+			if (current.nameHash == 0 && runtimeAnimatorController != null && runtimeAnimatorController.defaultState != null) Play(runtimeAnimatorController.defaultState);
+			return current;
+		}
 		public AnimatorStateInfo GetNextAnimatorStateInfo(int layerIndex) { return new AnimatorStateInfo(); }
 		public bool IsInTransition(int layerIndex) { return false; }
 

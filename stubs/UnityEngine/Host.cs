@@ -28,6 +28,14 @@ namespace UnityEngine
 		public static void PressKey(KeyCode key) { Engine.nextKeys.Add(key); }
 
 		public static void Reset() { Engine.Reset(); }
+
+		// What Unity does when the application ends: OnApplicationQuit to every script, every object destroyed, the prefs saved.
+		public static void Quit()
+		{
+			foreach (MonoBehaviour mb in Engine.behaviours.ToArray()) if (!mb.destroyed) Engine.Send(mb, "OnApplicationQuit");
+			foreach (GameObject go in Engine.objects.ToArray()) if (!go.destroyed && go.transform.mParent == null) Engine.DestroyGameObject(go);
+			PlayerPrefs.Save();
+		}
 	}
 
 	static class Engine

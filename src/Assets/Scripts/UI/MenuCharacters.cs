@@ -6,7 +6,6 @@ public class MenuCharacters : SingletonBehaviour<MenuCharacters>
 {
 	public static GameObject chosenPrefab;
 
-	public Material[] Skins = new Material[0];
 	public int[] WeaponPrices = { 0, 500, 1000, 2000, 3500, 5000, 7500, 10000, 15000, 20000, 30000, 50000 };
 
 	int _skin;
@@ -34,24 +33,7 @@ public class MenuCharacters : SingletonBehaviour<MenuCharacters>
 	void Start()
 	{
 		_skin = SavedSkin;
-		ApplySkin();
 		SelectWeapon(UserData.ChosenWeapon);
-	}
-
-	public void OnNextSkin()
-	{
-		if (Skins.Length == 0)
-			return;
-		_skin = (_skin + 1) % Skins.Length;
-		ApplySkin();
-	}
-
-	public void OnPrevSkin()
-	{
-		if (Skins.Length == 0)
-			return;
-		_skin = (_skin + Skins.Length - 1) % Skins.Length;
-		ApplySkin();
 	}
 
 	public void ResetWeapon()
@@ -73,7 +55,6 @@ public class MenuCharacters : SingletonBehaviour<MenuCharacters>
 		else
 			UserData.FemaleChosenSkin = _skin;
 		UserData.Save();
-		ApplySkin();
 	}
 
 	// True when the coins are enough for the weapon after the best owned one.
@@ -87,11 +68,5 @@ public class MenuCharacters : SingletonBehaviour<MenuCharacters>
 	{
 		CharacterManager.Instance.SwitchWeapon(index);
 		CharacterManager.Instance.ChosenWeapon = index;
-	}
-
-	void ApplySkin()
-	{
-		if (_skin < Skins.Length)
-			CharacterManager.Instance.chosenCharacter.GetComponentInChildren<SkinnedMeshRenderer>().material = Skins[_skin];
 	}
 }

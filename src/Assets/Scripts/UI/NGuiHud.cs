@@ -22,6 +22,8 @@ public class NGuiHud : SingletonBehaviour<NGuiHud>
 	public UILabel RocketsLabel;
 	public GameObject[] Hearts;
 	public SkillGlow SkillGlow;
+	public GameObject RevivePanel;
+	public UILabel ReviveLabel;
 	public float InfoTime = 2f;
 	public float HintTime = 4f;
 
@@ -78,6 +80,7 @@ public class NGuiHud : SingletonBehaviour<NGuiHud>
 		BonusLabel.gameObject.SetActive(false);
 		HintLabel.gameObject.SetActive(false);
 		PowerUpLabel.gameObject.SetActive(false);
+		RevivePanel.SetActive(false);
 		OnShowHud();
 	}
 
@@ -163,6 +166,31 @@ public class NGuiHud : SingletonBehaviour<NGuiHud>
 	{
 		_timers.Remove(powerUp);
 		ShowTimers();
+	}
+
+	// After the last heart, while the death plays out: revive with a revival or go on to the menu.
+	public void ShowRevive()
+	{
+		ReviveLabel.text = "Revive (" + UserData.upgradeLevel_diamonds + ")";
+		RevivePanel.SetActive(true);
+	}
+
+	// The revive panel's revive button: one revival spent (the CharacterBuy mission counts it).
+	public void OnRevive()
+	{
+		if (!RevivePanel.activeSelf || UserData.upgradeLevel_diamonds <= 0)
+			return;
+		UserData.upgradeLevel_diamonds--;
+		UserData.Save();
+		ScoreScript.Instance.OnAchivment(GAchievement.EAchivmentType.CharacterBuy);
+		RevivePanel.SetActive(false);
+		CharacterManager.Instance.Revive();
+	}
+
+	// The revive panel's menu button: the run ends now.
+	public void OnMenu()
+	{
+		GameManager.LoadMenu();
 	}
 
 	void Update()

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using UnityEngine;
 
 // An enemy's life cycle: spawn (enabled), hit reactions, the knock-down flight and the coins it drops, release (disabled).
+// The knocked enemy flies free of its segment (a root, so other enemies know it by its tag) on its rigidbody's velocity.
 public class StairDismount : MonoBehaviour
 {
 	public event Action OnSpawnEvent;
@@ -12,13 +13,12 @@ public class StairDismount : MonoBehaviour
 	public GameObject CoinPrefab;
 	public float CoinFlyTime = 0.5f;
 	public float CoinDelay = 0.05f;
-	public float MageThrowDelay = 1f;
 	public bool IsKnocked;
 
 	Vector3 _spawnPosition;
 	Quaternion _spawnRotation;
-	Vector3 _velocity;
-	Vector3 _angularVelocity;
+	Transform _parent;
+	bool _flying;
 	float _groundY;
 	List<GameObject> _coins = new List<GameObject>();
 	Vector3 _coinStart;
@@ -35,9 +35,6 @@ public class StairDismount : MonoBehaviour
 	{
 		if (OnSpawnEvent != null)
 			OnSpawnEvent();
-		MageController mage = GetComponent<MageController>();
-		if (mage != null)
-			mage.Invoke("Throw", MageThrowDelay);
 	}
 
 	void OnDisable()
@@ -48,6 +45,7 @@ public class StairDismount : MonoBehaviour
 		if (IsKnocked)
 		{
 			IsKnocked = false;
+			Land();
 			transform.localPosition = _spawnPosition;
 			transform.localRotation = _spawnRotation;
 		}
@@ -66,11 +64,25 @@ public class StairDismount : MonoBehaviour
 	public void OnHit(float force, Vector3 velocity, Vector3 angularVelocity, bool player)
 	{
 		IsKnocked = true;
+		_flying = true;
 		_groundY = transform.position.y;
-		_velocity = velocity + Vector3.up * force;
-		_angularVelocity = angularVelocity;
+		_parent = transform.parent;
+		transform.parent = null;
+		rigidbody.velocity = velocity + Vector3.up * force;
+		rigidbody.angularVelocity = angularVelocity;
 		if (OnHitEvent != null)
 			OnHitEvent();
+	}
+
+	// Lies where it landed, back on its segment (released with it).
+	void Land()
+	{
+		if (!_flying)
+			return;
+		_flying = false;
+		rigidbody.velocity = Vector3.zero;
+		rigidbody.angularVelocity = Vector3.zero;
+		transform.parent = _parent;
 	}
 
 	// The coins fly one after another to the player and are collected on arrival.
@@ -88,18 +100,19 @@ public class StairDismount : MonoBehaviour
 
 	void Update()
 	{
-		if (IsKnocked && _velocity != Vector3.zero)
+		if (_flying)
 		{
-			_velocity += Physics.gravity * Time.deltaTime;
-			Vector3 position = transform.position + _velocity * Time.deltaTime;
-			if (position.y <= _groundY && _velocity.y < 0)
-			{
+			Rigidbody body = rigidbody;
+			body.velocity += Physics.gravity * Time.deltaTime;
+			Vector3 position = transform.position + body.velocity * Time.deltaTime;
+			if (body.angularVelocity != Vector3.zero)
+				transform.rotation = Quaternion.AngleAxis(body.angularVelocity.magnitude * 57.3f * Time.deltaTime, body.angularVelocity.normalized) * transform.rotation;
+			bool landed = position.y <= _groundY && body.velocity.y < 0;
+			if (landed)
 				position.y = _groundY;
-				_velocity = Vector3.zero;
-			}
 			transform.position = position;
-			if (_angularVelocity != Vector3.zero)
-				transform.rotation = Quaternion.AngleAxis(_angularVelocity.magnitude * 57.3f * Time.deltaTime, _angularVelocity.normalized) * transform.rotation;
+			if (landed)
+				Land();
 		}
 
 		if (_coins.Count == 0)
