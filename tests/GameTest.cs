@@ -25,14 +25,26 @@ public abstract class GameTest : IDisposable
 		Start();
 	}
 
-	// A new start of the program, with the saved prefs of the one before.
+	bool started;
+
+	// A new start of the program, after the one before has quit and saved its prefs.
 	protected void Start()
 	{
+		if (started)
+			Quit();
+		started = true;
 		Host.Reset();
 		FreshStatics();
 		Scenes.Register();
 		Host.LoadLevel(0);
 		Host.Frame();
+	}
+
+	// The player quits (a frame at least has run since the scene's load): objects destroyed, prefs saved.
+	protected static void Quit()
+	{
+		Host.Frame();
+		Host.Quit();
 	}
 
 	protected void Run(params string[] commands)

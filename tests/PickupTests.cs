@@ -42,7 +42,7 @@ public class PickupTests : GameTest
 		float distance = Vector3.Distance(coin.transform.position, magnet.position);
 		Run("trigger Magnet Item(Clone)", "frames 1");
 		Assert.True(Vector3.Distance(coin.transform.position, magnet.position) < distance);
-		Assert.Empty(Errors);
+		Assert.True(Errors.Length == 0, string.Join("\n", Errors));
 	}
 
 	[Fact]
@@ -121,7 +121,7 @@ public class PickupTests : GameTest
 		Assert.True(Player.IsDead);
 		Assert.True(Audio.Instance.AHitSound.isPlaying);
 		Assert.True(Model.GetBool("Death"));
-		Assert.Empty(Errors);
+		Assert.True(Errors.Length == 0, string.Join("\n", Errors));
 	}
 
 	[Fact]
@@ -156,7 +156,7 @@ public class PickupTests : GameTest
 		Assert.DoesNotContain("Revive:", Labels());
 		Start();
 		Assert.Equal(0, UserData.upgradeLevel_diamonds);
-		Assert.Empty(Errors);
+		Assert.True(Errors.Length == 0, string.Join("\n", Errors));
 	}
 
 	[Fact]
@@ -189,7 +189,7 @@ public class PickupTests : GameTest
 		Assert.False(GameManager.IsBonusLevel);
 		Assert.False(WorldManager.Instance.currentNode.RelatedNode.name.StartsWith("BonusSegment"));
 		Assert.Equal(0f, Player.transform.position.y, 3);
-		Assert.Empty(Errors);
+		Assert.True(Errors.Length == 0, string.Join("\n", Errors));
 	}
 
 	[Fact]
@@ -249,7 +249,7 @@ public class PickupTests : GameTest
 		Assert.Equal(CharacterSkills.ECharacterSkills.None, CharacterSkills.CharacterState);
 		Run("seconds 1");
 		Assert.Equal(0f, Player.transform.position.y, 3);
-		Assert.Empty(Errors);
+		Assert.True(Errors.Length == 0, string.Join("\n", Errors));
 	}
 
 	// A run ended by a front hit; back in the menu.
@@ -281,7 +281,7 @@ public class PickupTests : GameTest
 		Assert.True(UserData.racePoints < points);
 		Assert.Equal(points + 200, UserData.globalPoints);
 		Assert.DoesNotContain("RewardedVideo", Log.ToString());
-		Assert.Empty(Errors);
+		Assert.True(Errors.Length == 0, string.Join("\n", Errors));
 	}
 
 	[Fact]

@@ -9,6 +9,7 @@ public class ProgressTests : GameTest
 	// A new start with these prefs (name, value, ...) saved over the ones before.
 	void StartWith(params object[] prefs)
 	{
+		Quit();
 		for (int i = 0; i < prefs.Length; i += 2)
 		{
 			var key = (string)prefs[i];
@@ -55,7 +56,7 @@ public class ProgressTests : GameTest
 
 		StartWith();
 		Assert.Equal(new[] { "2/10", "+2", "Coins Amateur", "10%" }, new[] { Text("MissionSet"), Text("MissionMultiplier"), Text("MissionTitle0"), Text("MissionProgress0") });
-		Assert.Empty(Errors);
+		Assert.True(Errors.Length == 0, string.Join("\n", Errors));
 	}
 
 	[Fact]
@@ -73,7 +74,7 @@ public class ProgressTests : GameTest
 
 		StartWith();
 		Assert.Equal("6", Text("EnergyLevel"));
-		Assert.Empty(Errors);
+		Assert.True(Errors.Length == 0, string.Join("\n", Errors));
 	}
 
 	[Fact]
@@ -124,7 +125,7 @@ public class ProgressTests : GameTest
 		Assert.Equal(1, UserData.coins / 500 + UserData.upgradeLevel_immortal + UserData.upgradeLevel_diamonds);
 		Assert.Single(new[] { box.CoinPrize, box.ImmortalPrize, box.RevivePrize }, prize => prize.activeSelf);
 		Assert.Null(GameObject.Find("MysteryBoxBadge"));
-		Assert.Empty(Errors);
+		Assert.True(Errors.Length == 0, string.Join("\n", Errors));
 	}
 
 	static bool Shows(string slot, string chest) { return GameObject.Find(slot).transform.Find(chest).gameObject.activeSelf; }
@@ -148,7 +149,7 @@ public class ProgressTests : GameTest
 		Run("seconds 1");
 		StartWith();
 		Assert.True(Shows("Slot_1_1", "Epic") && Shows("Slot_1_2", "Daily"));
-		Assert.Empty(Errors);
+		Assert.True(Errors.Length == 0, string.Join("\n", Errors));
 	}
 
 	[Fact]
@@ -175,7 +176,7 @@ public class ProgressTests : GameTest
 		BackToMenu();
 		Assert.True(DailyChallenge.Instance.ChallangeDone);
 		Assert.DoesNotContain(Find<MenuDailyChallange>("MenuDailyChallange").PreviewTexture, part => part.uvRect.y >= 0.875f);
-		Assert.Empty(Errors);
+		Assert.True(Errors.Length == 0, string.Join("\n", Errors));
 
 		StartWith("ChallangeId", 6, "ChallangePartNumber", 3);
 		Run("send MenuManager StartRun", "seconds 2", "trigger Player ChallengePart(Clone)");
@@ -209,7 +210,7 @@ public class ProgressTests : GameTest
 		BackToMenu();
 		Assert.Equal(10, UserData.upgradeLevel_diamonds);
 		Assert.Equal("0/10", Text("HuntCount0"));
-		Assert.Empty(Errors);
+		Assert.True(Errors.Length == 0, string.Join("\n", Errors));
 	}
 
 	[Theory]
@@ -227,6 +228,7 @@ public class ProgressTests : GameTest
 	public void EverySavedFieldComesBackAtTheNextStart()
 	{
 		// All but the race results, which are not kept.
+		Quit();
 		var fields = typeof(UserData).GetFields().Where(f => f.IsStatic && (f.FieldType.IsPrimitive || f.FieldType == typeof(string))
 			&& (!f.Name.Contains("race") || f.Name == "raceCoins")).ToArray();
 		var values = fields.Select((f, i) => f.FieldType == typeof(bool) ? !(bool)f.GetValue(null)
