@@ -9,18 +9,6 @@ public class CombatTests : GameTest
 	static PlayerAttack Attack { get { return Hero.AttackSystem; } }
 	static int Balls { get { return UnityEngine.Object.FindObjectsOfType<MageBallController>().Length; } }
 
-	void Play(params string[] then)
-	{
-		Run("frames 10", "send MenuManager StartRun");
-		Run(then);
-	}
-
-	void Until(Func<bool> done)
-	{
-		for (int i = 0; i < 3000 && !done(); i++)
-			Run("frames 1");
-	}
-
 	EnemyBaseController Ahead(string name, float distance = 30)
 	{
 		Func<EnemyBaseController> find = () => TargetDetector.Instance.Targets.FirstOrDefault(e => e.name == name && e.HitPoints > 0

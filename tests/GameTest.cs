@@ -53,6 +53,19 @@ public abstract class GameTest : IDisposable
 			Commands.Run(command, Log);
 	}
 
+	// Play from the menu, then the given commands.
+	protected void Play(params string[] then)
+	{
+		Run("frames 10", "send MenuManager StartRun");
+		Run(then);
+	}
+
+	protected void Until(Func<bool> done)
+	{
+		for (int i = 0; i < 3000 && !done(); i++)
+			Run("frames 1");
+	}
+
 	protected string Labels()
 	{
 		var screen = new StringWriter();

@@ -14,7 +14,7 @@ public class PickupTests : GameTest
 	// A run from the menu, a second on; the missions' counts noted.
 	void StartRun()
 	{
-		Run("frames 10", "send MenuManager StartRun", "seconds 1");
+		Play("seconds 1");
 		ScoreScript.Instance.ScoreAdded += counted.Add;
 	}
 
@@ -255,7 +255,7 @@ public class PickupTests : GameTest
 	// A run ended by a front hit; back in the menu.
 	void Die(params string[] during)
 	{
-		Run("frames 10", "send MenuManager StartRun", "frames 1");
+		Play("frames 1");
 		Run(during);
 		Run("trigger FrontCollider Box", "seconds 2.5");
 	}

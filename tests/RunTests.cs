@@ -26,14 +26,12 @@ public class RunTests : GameTest
 	void StartRun(double dice = -1)
 	{
 		WorldManager.Random = dice < 0 ? new System.Random(3) : new Loaded(dice);
-		Run("frames 10", "send MenuManager StartRun", "frames 1");
+		Play("frames 1");
 	}
 
-	// Frame by frame until the condition holds (a minute at most).
 	void RunUntil(Func<bool> condition)
 	{
-		for (int i = 0; i < 1800 && !condition(); i++)
-			Run("frames 1");
+		Until(condition);
 		Assert.True(condition());
 	}
 

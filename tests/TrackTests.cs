@@ -10,18 +10,6 @@ public class TrackTests : GameTest
 		Assert.True((expected - actual).magnitude < 1e-3f, expected + " != " + actual);
 	}
 
-	void Play(params string[] then)
-	{
-		Run("frames 10", "send MenuManager StartRun");
-		Run(then);
-	}
-
-	void Until(Func<bool> done)
-	{
-		for (int i = 0; i < 3000 && !done(); i++)
-			Run("frames 1");
-	}
-
 	[Fact]
 	public void ABrokenMailboxGivesCoinsAndIsBackAfterItsAwakeTime()
 	{
