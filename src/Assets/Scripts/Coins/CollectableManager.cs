@@ -42,10 +42,6 @@ public class CollectableManager : MonoBehaviour
 			}
 		}
 
-		var tower = transform.FindChild("Tower");
-		if (tower != null)
-			tower.gameObject.SetActive(isTower && !bonusLevel);
-
 		if (powerUp != null && powerUp.transform.parent == transform)
 			powerUp.SetActive(false);
 		powerUp = null;
