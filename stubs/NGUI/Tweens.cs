@@ -3,7 +3,7 @@ using UnityEngine;
 
 namespace AnimationOrTween
 {
-	public enum Direction { Reverse = -1, Toggle = 0, Forward = 1 }
+	public enum Direction { Reverse = -1, Forward = 1 }
 }
 
 public class UITweener : MonoBehaviour
@@ -32,12 +32,6 @@ public class UITweener : MonoBehaviour
 	{
 		mDirection = forward ? AnimationOrTween.Direction.Forward : AnimationOrTween.Direction.Reverse;
 		enabled = true;
-		OnUpdate(tweenFactor);
-	}
-
-	public void ResetToBeginning()
-	{
-		tweenFactor = mDirection == AnimationOrTween.Direction.Forward ? 0f : 1f;
 		OnUpdate(tweenFactor);
 	}
 

@@ -15,7 +15,6 @@ public class UIRect : MonoBehaviour
 public class UIWidget : UIRect
 {
 	public Color color = Color.white;
-	public int depth;
 	public int width = 100;
 	public int height = 100;
 
@@ -39,7 +38,6 @@ public class UIBasicSprite : UIWidget
 
 public class UISprite : UIBasicSprite
 {
-	public string spriteName;
 }
 
 public class UITexture : UIBasicSprite

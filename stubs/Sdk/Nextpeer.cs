@@ -14,8 +14,6 @@ public class NPGameSettings
 
 public class NPTournamentStartDataContainer
 {
-	public string TournamentUuid;
-	public string TournamentName;
 }
 
 public class NPTournamentEndDataContainer
@@ -47,7 +45,6 @@ public static class Nextpeer
 	public static uint LastReportedScore;
 
 	static bool inTournament;
-	static int tournaments;
 
 	public static void Init(string gameKey, NPGameSettings settings)
 	{
@@ -65,8 +62,6 @@ public static class Nextpeer
 		if (DashboardWillAppear != null) DashboardWillAppear();
 		if (DashboardDidAppear != null) DashboardDidAppear();
 		NPTournamentStartDataContainer start = new NPTournamentStartDataContainer();
-		start.TournamentUuid = "local-" + (++tournaments);
-		start.TournamentName = "Local tournament";
 		inTournament = true;
 		LastReportedScore = 0;
 		if (WillTournamentStartWithDetails != null) WillTournamentStartWithDetails(start);
@@ -88,11 +83,6 @@ public static class Nextpeer
 		LastReportedScore = score;
 		Debug.Log("Nextpeer: tournament over, final score " + score);
 		EndTournament();
-	}
-
-	public static void ReportForfeitForCurrentTournament()
-	{
-		if (inTournament) EndTournament();
 	}
 
 	static void EndTournament()

@@ -8,14 +8,12 @@ namespace Prime31
 	public class IAPProduct
 	{
 		public string productId;
-		public string title;
 		public string price;
-		public string description;
 	}
 
 	public class GooglePurchase
 	{
-		public enum GooglePurchaseState { Purchased, Canceled, Refunded }
+		public enum GooglePurchaseState { Purchased, Refunded }
 
 		public string productId;
 		public GooglePurchaseState purchaseState;

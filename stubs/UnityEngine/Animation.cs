@@ -12,19 +12,13 @@ namespace UnityEngine
 
 	public class AnimationState
 	{
-		public string name;
-		public AnimationClip clip;
-		public float time, speed = 1f, weight;
+		public float time;
 		public bool enabled;
-
-		public float length { get { return clip != null ? clip.length : 0f; } }
-		public float normalizedTime { get { return length > 0f ? time / length : 0f; } set { time = value * length; } }
 	}
 
 	public class Animation : Behaviour
 	{
 		public AnimationClip clip;
-		public bool playAutomatically = true;
 		[NonSerialized] Dictionary<string, AnimationState> states;
 
 		Dictionary<string, AnimationState> States { get { return states ?? (states = new Dictionary<string, AnimationState>()); } }
@@ -35,15 +29,12 @@ namespace UnityEngine
 			get
 			{
 				if (!States.TryGetValue(name, out AnimationState s))
-					States[name] = s = new AnimationState { name = name, clip = clip != null && clip.name == name ? clip : null };
+					States[name] = s = new AnimationState();
 				return s;
 			}
 		}
 
-		public void AddClip(AnimationClip c, string newName) { this[newName].clip = c; }
-
 		public bool isPlaying { get { return States.Values.Any(s => s.enabled); } }
-		public bool IsPlaying(string name) { return States.TryGetValue(name, out AnimationState s) && s.enabled; }
 
 		public bool Play() { return clip != null && Play(clip.name); }
 
@@ -52,11 +43,8 @@ namespace UnityEngine
 			foreach (AnimationState s in States.Values) s.enabled = false;
 			AnimationState st = this[name];
 			st.enabled = true;
-			st.weight = 1f;
 			return true;
 		}
-
-		public void CrossFade(string name, float fadeLength = 0.3f) { Play(name); }
 
 		public void Stop()
 		{
@@ -67,14 +55,7 @@ namespace UnityEngine
 			}
 		}
 
-		public void Stop(string name)
-		{
-			this[name].enabled = false;
-			this[name].time = 0f;
-		}
-
 		public void Rewind() { foreach (AnimationState s in States.Values) s.time = 0f; }
-		public void Rewind(string name) { this[name].time = 0f; }
 	}
 
 	// What the game reads back from the controller asset: the state it starts in and the states' tags.
@@ -87,7 +68,6 @@ namespace UnityEngine
 	public struct AnimatorStateInfo
 	{
 		public int nameHash, tagHash;
-		public float normalizedTime, length;
 
 		public bool IsName(string name) { return nameHash != 0 && Animator.StateHash(name) == nameHash; }
 		public bool IsTag(string tag) { return tagHash != 0 && Animator.StringToHash(tag) == tagHash; }
@@ -97,7 +77,6 @@ namespace UnityEngine
 	{
 		public RuntimeAnimatorController runtimeAnimatorController;
 		public float speed = 1f;
-		public bool applyRootMotion;
 		[NonSerialized] Dictionary<string, float> parameters;
 		[NonSerialized] AnimatorStateInfo current;
 
@@ -109,18 +88,15 @@ namespace UnityEngine
 		public float GetFloat(string name) { return Params.TryGetValue(name, out float v) ? v : 0f; }
 		public void SetInteger(string name, int value) { Params[name] = value; }
 		public int GetInteger(string name) { return (int)GetFloat(name); }
-		public void SetTrigger(string name) { Params[name] = 1f; }
-		public void ResetTrigger(string name) { Params[name] = 0f; }
 
 		// No state machine runs: the current state is the one last played (at first the controller's default one).
 		public void Play(string stateName, int layer = -1, float normalizedTime = 0f)
 		{
 			string tag = null;
 			if (runtimeAnimatorController != null) runtimeAnimatorController.tags.TryGetValue(stateName, out tag);
-			current = new AnimatorStateInfo { nameHash = StateHash(stateName), tagHash = tag != null ? StringToHash(tag) : 0, normalizedTime = normalizedTime };
+			current = new AnimatorStateInfo { nameHash = StateHash(stateName), tagHash = tag != null ? StringToHash(tag) : 0 };
 		}
 
-		public void CrossFade(string stateName, float transitionDuration, int layer = -1) { Play(stateName, layer); }
 		public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex)
 		{
 			if (current.nameHash == 0 && runtimeAnimatorController != null && runtimeAnimatorController.defaultState != null) Play(runtimeAnimatorController.defaultState);

@@ -12,7 +12,7 @@ namespace UnityEngine
 	{
 		public AudioClip clip;
 		public float volume = 1f, pitch = 1f;
-		public bool loop, mute, playOnAwake = true;
+		public bool loop;
 		[NonSerialized] bool playing, paused;
 		[NonSerialized] double start;
 		[NonSerialized] float pausedAt;
@@ -30,11 +30,6 @@ namespace UnityEngine
 				float t = Elapsed;
 				return loop && clip.length > 0f ? t % clip.length : Mathf.Min(t, clip.length);
 			}
-			set
-			{
-				if (paused) pausedAt = value;
-				else start = Engine.time - value / (pitch != 0f ? pitch : 1f);
-			}
 		}
 
 		public void Play()
@@ -50,8 +45,6 @@ namespace UnityEngine
 			Play();
 			start = Engine.time + delay;
 		}
-
-		public void PlayOneShot(AudioClip clip, float volumeScale = 1f) { }
 
 		public void Stop() { playing = paused = false; }
 

@@ -17,8 +17,6 @@ namespace UnityEngine
 		public string tag = "Untagged";
 		public int layer;
 
-		public GameObject() : this("New Game Object") { }
-
 		public GameObject(string name)
 		{
 			this.name = name;
@@ -26,13 +24,7 @@ namespace UnityEngine
 			mTransform = (Transform)Engine.Create(this, typeof(Transform));
 		}
 
-		public GameObject(string name, params Type[] components) : this(name)
-		{
-			foreach (Type t in components) AddComponent(t);
-		}
-
 		public Transform transform { get { return mTransform; } }
-		public GameObject gameObject { get { return this; } }
 		public bool activeSelf { get { return mActive; } }
 		public bool activeInHierarchy
 		{
@@ -47,16 +39,13 @@ namespace UnityEngine
 			Engine.ActiveChanged(this, was);
 		}
 
-		public bool CompareTag(string t) { return tag == t; }
-
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
 		public Component AddComponent(Type type)
 		{
 			if (type == typeof(Transform)) return mTransform;
 			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
-				foreach (Type t in new[] { r.m_Type0, r.m_Type1, r.m_Type2 })
-					if (t != null && !t.IsAbstract && GetComponent(t) == null) AddComponent(t);
+				if (r.m_Type0 != null && !r.m_Type0.IsAbstract && GetComponent(r.m_Type0) == null) AddComponent(r.m_Type0);
 			Component c = Engine.Create(this, type);
 			if (c is MonoBehaviour mb) Engine.WakeAll(new List<MonoBehaviour> { mb });
 			return c;
@@ -75,8 +64,6 @@ namespace UnityEngine
 		}
 
 		public T[] GetComponents<T>() { return components.OfType<T>().ToArray(); }
-
-		public Component[] GetComponents(Type type) { return components.Where(type.IsInstanceOfType).ToArray(); }
 
 		// Depth first, this object first; inactive objects only when asked (as Unity does).
 		internal void Collect<T>(List<T> list, bool includeInactive, bool first)
@@ -102,11 +89,6 @@ namespace UnityEngine
 			return list.Count > 0 ? list[0] : default(T);
 		}
 
-		public Component GetComponentInChildren(Type type)
-		{
-			return GetComponentsInChildren(type).FirstOrDefault();
-		}
-
 		public T[] GetComponentsInChildren<T>() { return GetComponentsInChildren<T>(false); }
 
 		public T[] GetComponentsInChildren<T>(bool includeInactive)
@@ -114,11 +96,6 @@ namespace UnityEngine
 			List<T> list = new List<T>();
 			Collect(list, includeInactive, false);
 			return list.ToArray();
-		}
-
-		public Component[] GetComponentsInChildren(Type type, bool includeInactive = false)
-		{
-			return GetComponentsInChildren<Component>(includeInactive).Where(type.IsInstanceOfType).ToArray();
 		}
 
 		public T GetComponentInParent<T>()
@@ -136,8 +113,6 @@ namespace UnityEngine
 		public Rigidbody rigidbody { get { return GetComponent<Rigidbody>(); } }
 		public Animation animation { get { return GetComponent<Animation>(); } }
 		public AudioSource audio { get { return GetComponent<AudioSource>(); } }
-		public Camera camera { get { return GetComponent<Camera>(); } }
-		public ParticleSystem particleSystem { get { return GetComponent<ParticleSystem>(); } }
 
 		public void SendMessage(string methodName) { SendMessage(methodName, null, SendMessageOptions.RequireReceiver); }
 		public void SendMessage(string methodName, SendMessageOptions options) { SendMessage(methodName, null, options); }
@@ -149,29 +124,14 @@ namespace UnityEngine
 				Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
 
-		public void BroadcastMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
-		{
-			bool any = false;
-			foreach (GameObject go in GetComponentsInChildren<Transform>().Select(t => t.gameObject).ToArray())
-				any |= Engine.Message(go, methodName, value);
-			if (!any && options == SendMessageOptions.RequireReceiver) Debug.LogError("BroadcastMessage " + methodName + " has no receiver!");
-		}
-
 		public static GameObject Find(string name)
 		{
 			return Engine.objects.FirstOrDefault(o => !o.destroyed && o.name == name && o.activeInHierarchy);
 		}
 
-		public static GameObject FindWithTag(string tag) { return FindGameObjectWithTag(tag); }
-
 		public static GameObject FindGameObjectWithTag(string tag)
 		{
 			return Engine.objects.FirstOrDefault(o => !o.destroyed && o.tag == tag && o.activeInHierarchy);
-		}
-
-		public static GameObject[] FindGameObjectsWithTag(string tag)
-		{
-			return Engine.objects.Where(o => !o.destroyed && o.tag == tag && o.activeInHierarchy).ToArray();
 		}
 	}
 }

@@ -3,7 +3,6 @@ using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Globalization;
-using System.Linq;
 using System.Reflection;
 
 namespace UnityEngine
@@ -45,7 +44,6 @@ namespace UnityEngine
 			internal MonoBehaviour owner;
 			internal string method;
 			internal double due;
-			internal float rate;
 			internal bool cancelled;
 		}
 
@@ -55,15 +53,13 @@ namespace UnityEngine
 		internal static readonly Dictionary<int, KeyValuePair<string, Action>> scenes = new Dictionary<int, KeyValuePair<string, Action>>();
 		internal static readonly List<Invocation> invokes = new List<Invocation>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		internal static readonly List<KeyValuePair<double, Object>> delayedDestroys = new List<KeyValuePair<double, Object>>();
-		internal static HashSet<KeyCode> keys = new HashSet<KeyCode>(), prevKeys = new HashSet<KeyCode>(), nextKeys = new HashSet<KeyCode>();
+		internal static HashSet<KeyCode> keys = new HashSet<KeyCode>(), nextKeys = new HashSet<KeyCode>();
 		static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
 
 		// Non-null while a scene is being built: the behaviours whose Awake/OnEnable wait for the build's end.
 		internal static List<MonoBehaviour> pending;
 		internal static GameObject creating;
 		internal static int loadedLevel, frameCount;
-		internal static string loadedLevelName = "";
 		internal static double time, unscaledTime, levelLoadTime;
 
 		internal static Component Create(GameObject go, Type type)
@@ -248,11 +244,11 @@ namespace UnityEngine
 			return any;
 		}
 
-		internal static void AddInvoke(MonoBehaviour mb, string name, float delay, float rate)
+		internal static void AddInvoke(MonoBehaviour mb, string name, float delay)
 		{
 			if (FindMethod(mb.GetType(), name, false) == null)
 				Debug.LogError("Trying to Invoke method: " + mb.GetType().Name + "." + name + " couldn't be called.");
-			else invokes.Add(new Invocation { owner = mb, method = name, due = time + delay, rate = rate });
+			else invokes.Add(new Invocation { owner = mb, method = name, due = time + delay });
 		}
 
 		internal static Coroutine StartCoroutine(MonoBehaviour mb, IEnumerator routine, string method)
@@ -340,8 +336,7 @@ namespace UnityEngine
 				if (i.owner.destroyed) i.cancelled = true;
 				else if (i.owner.gameObject.activeInHierarchy && i.due <= time + 1e-6)
 				{
-					if (i.rate < 0f) i.cancelled = true;
-					else i.due += i.rate;
+					i.cancelled = true;
 					Call(i.owner, FindMethod(i.owner.GetType(), i.method, false), null, false, false);
 				}
 			}
@@ -354,13 +349,6 @@ namespace UnityEngine
 			}
 			coroutines.RemoveAll(c => c.done);
 			foreach (MonoBehaviour mb in all) if (Runs(mb) && mb.started) Send(mb, "LateUpdate");
-			foreach (KeyValuePair<double, Object> d in delayedDestroys.ToArray())
-				if (d.Key <= time + 1e-6)
-				{
-					delayedDestroys.Remove(d);
-					Object.Destroy(d.Value);
-				}
-			prevKeys = keys;
 			keys = new HashSet<KeyCode>();
 		}
 
@@ -376,7 +364,6 @@ namespace UnityEngine
 				foreach (GameObject go in objects.ToArray())
 					if (!go.destroyed && go.transform.mParent == null && !go.keep) DestroyGameObject(go);
 				loadedLevel = level;
-				loadedLevelName = scene.Key;
 				levelLoadTime = time;
 			}
 			List<MonoBehaviour> outer = pending;
@@ -414,17 +401,13 @@ namespace UnityEngine
 			scenes.Clear();
 			invokes.Clear();
 			coroutines.Clear();
-			delayedDestroys.Clear();
 			keys.Clear();
-			prevKeys.Clear();
 			nextKeys.Clear();
 			pending = null;
 			creating = null;
 			time = unscaledTime = levelLoadTime = 0;
 			frameCount = loadedLevel = 0;
-			loadedLevelName = "";
 			Time.timeScale = 1f;
-			Time.fixedStep = 0f;
 			Physics.gravity = new Vector3(0, -9.81f, 0);
 			Screen.sleepTimeout = -2;
 			Random.seed = 0;

@@ -8,15 +8,9 @@ namespace UnityEngine
 	{
 		internal bool awoken, isOn, started, queued;
 
-		public bool useGUILayout = true;
-
 		public static void print(object message) { Debug.Log(message); }
 
-		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time, -1f); }
-
-		public void InvokeRepeating(string methodName, float time, float repeatRate) { Engine.AddInvoke(this, methodName, time, repeatRate); }
-
-		public void CancelInvoke() { CancelInvoke(null); }
+		public void Invoke(string methodName, float time) { Engine.AddInvoke(this, methodName, time); }
 
 		public void CancelInvoke(string methodName)
 		{
@@ -24,8 +18,6 @@ namespace UnityEngine
 				if (ReferenceEquals(i.owner, this) && (methodName == null || i.method == methodName)) i.cancelled = true;
 			Engine.invokes.RemoveAll(i => i.cancelled);
 		}
-
-		public bool IsInvoking() { return IsInvoking(null); }
 
 		public bool IsInvoking(string methodName)
 		{
@@ -49,12 +41,6 @@ namespace UnityEngine
 		}
 
 		public void StopCoroutine(string methodName) { Engine.StopCoroutines(this, c => c.method == methodName); }
-
-		public void StopCoroutine(IEnumerator routine) { Engine.StopCoroutines(this, c => c.stack.Contains(routine)); }
-
-		public void StopCoroutine(Coroutine routine) { Engine.StopCoroutines(this, c => c == routine); }
-
-		public void StopAllCoroutines() { Engine.StopCoroutines(this, c => true); }
 	}
 
 	public class YieldInstruction
@@ -79,15 +65,7 @@ namespace UnityEngine
 		public WaitForSeconds(float seconds) { this.seconds = seconds; }
 	}
 
-	public sealed class WaitForEndOfFrame : YieldInstruction
-	{
-	}
-
 	public class AsyncOperation : YieldInstruction
 	{
-		public bool isDone { get { return true; } }
-		public float progress { get { return 1f; } }
-		public int priority;
-		public bool allowSceneActivation = true;
 	}
 }

@@ -10,14 +10,10 @@ namespace UnityEngine
 {
 	public class Object
 	{
-		static int lastId;
-		internal int id = ++lastId;
 		internal bool destroyed;
 		string mName = "";
 
 		public virtual string name { get { return mName; } set { mName = value; } }
-
-		public int GetInstanceID() { return id; }
 
 		public override string ToString() { return name + " (" + GetType().FullName + ")"; }
 
@@ -40,7 +36,6 @@ namespace UnityEngine
 		internal virtual Object CloneAsset()
 		{
 			Object c = (Object)MemberwiseClone();
-			c.id = ++lastId;
 			c.destroyed = false;
 			return c;
 		}
@@ -58,12 +53,6 @@ namespace UnityEngine
 			if (obj is GameObject go) Engine.DestroyGameObject(go);
 			else if (obj is Component c) Engine.DestroyComponent(c);
 			else obj.destroyed = true;
-		}
-
-		public static void Destroy(Object obj, float t)
-		{
-			if (t <= 0f) Destroy(obj);
-			else if (!IsNull(obj)) Engine.delayedDestroys.Add(new KeyValuePair<double, Object>(Engine.time + t, obj));
 		}
 
 		public static void DestroyImmediate(Object obj) { Destroy(obj); }

@@ -1,26 +1,18 @@
 // Stand-in for UnityEngine (Unity 4): rigidbodies, colliders, collisions and layers; state only, no simulation.
-using System;
 using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum ForceMode { Force, Acceleration, Impulse, VelocityChange }
+	public enum ForceMode { Force, Acceleration, Impulse }
 
 	public class Rigidbody : Component
 	{
 		public Vector3 velocity, angularVelocity;
-		public float mass = 1f, drag, angularDrag = 0.05f;
-		public bool useGravity = true, isKinematic, freezeRotation, detectCollisions = true;
-		[NonSerialized] bool sleeping;
-
-		public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-		public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-		public void MovePosition(Vector3 p) { transform.position = p; }
-		public void MoveRotation(Quaternion r) { transform.rotation = r; }
+		public float mass = 1f;
+		public bool isKinematic;
 
 		Vector3 Change(Vector3 f, ForceMode mode)
 		{
-			sleeping = false;
 			if (isKinematic) return Vector3.zero;
 			switch (mode)
 			{
@@ -34,28 +26,17 @@ namespace UnityEngine
 		public void AddForce(Vector3 force, ForceMode mode = ForceMode.Force) { velocity += Change(force, mode); }
 		public void AddTorque(Vector3 torque, ForceMode mode = ForceMode.Force) { angularVelocity += Change(torque, mode); }
 
-		public void AddExplosionForce(float force, Vector3 explosionPosition, float radius, float upwardsModifier = 0f, ForceMode mode = ForceMode.Force)
-		{
-			Vector3 d = position - explosionPosition;
-			float dist = d.magnitude;
-			if (radius > 0f && dist > radius) return;
-			d.y += upwardsModifier;
-			AddForce(d.normalized * (force * (radius > 0f ? 1f - dist / radius : 1f)), mode);
-		}
-
 		public void Sleep()
 		{
-			sleeping = true;
 			velocity = angularVelocity = Vector3.zero;
 		}
 
-		public void WakeUp() { sleeping = false; }
-		public bool IsSleeping() { return sleeping; }
+		public void WakeUp() { }
 	}
 
 	public class Collider : Component
 	{
-		public bool enabled = true, isTrigger;
+		public bool enabled = true;
 
 		public Rigidbody attachedRigidbody { get { return GetComponentInParent<Rigidbody>(); } }
 
@@ -96,35 +77,16 @@ namespace UnityEngine
 		}
 	}
 
-	public class CapsuleCollider : Collider
-	{
-		public Vector3 center;
-		public float radius = 0.5f, height = 2f;
-		public int direction = 1;
-
-		public override Bounds bounds
-		{
-			get
-			{
-				Vector3 size = Vector3.one * (2f * radius);
-				size[direction] = Mathf.Max(height, 2f * radius);
-				return Box(center, size);
-			}
-		}
-	}
-
 	public class MeshCollider : Collider
 	{
 		public Mesh sharedMesh;
-		public bool convex;
 
 		public override Bounds bounds { get { return sharedMesh == null ? Box(Vector3.zero, Vector3.zero) : Box(sharedMesh.bounds.center, sharedMesh.bounds.size); } }
 	}
 
 	public struct ContactPoint
 	{
-		public Vector3 point, normal;
-		public Collider thisCollider, otherCollider;
+		public Vector3 point;
 	}
 
 	// What physics passes to OnCollisionEnter: the other collider and the contacts; the host may fill one in.
@@ -133,30 +95,19 @@ namespace UnityEngine
 		public Collider collider;
 		public Vector3 relativeVelocity;
 		public ContactPoint[] contacts = new ContactPoint[0];
-		Rigidbody mBody;
 
-		public Rigidbody rigidbody { get { return mBody != null ? mBody : collider != null ? collider.attachedRigidbody : null; } set { mBody = value; } }
+		public Rigidbody rigidbody { get { return collider != null ? collider.attachedRigidbody : null; } }
 		public Transform transform { get { return collider != null ? collider.transform : null; } }
-		public GameObject gameObject { get { return collider != null ? collider.gameObject : null; } }
 	}
 
 	public static class Physics
 	{
 		public static Vector3 gravity = new Vector3(0, -9.81f, 0);
-
-		public static bool Raycast(Vector3 origin, Vector3 direction, float distance = Mathf.Infinity, int layerMask = -1) { return false; }
-		public static void IgnoreCollision(Collider a, Collider b, bool ignore = true) { }
-		public static void IgnoreLayerCollision(int layer1, int layer2, bool ignore = true) { }
 	}
 
 	public struct LayerMask
 	{
 		static readonly List<string> names = new List<string> { "Default", "TransparentFX", "Ignore Raycast", "", "Water", "UI", "", "" };
-
-		public int value;
-
-		public static implicit operator int(LayerMask m) { return m.value; }
-		public static implicit operator LayerMask(int v) { return new LayerMask { value = v }; }
 
 		// Built-in layers, then the project's own in the order first asked for (as if set in the project's layer settings).
 		public static int NameToLayer(string layerName)
@@ -167,19 +118,6 @@ namespace UnityEngine
 			if (names.Count >= 32) return -1;
 			names.Add(layerName);
 			return names.Count - 1;
-		}
-
-		public static string LayerToName(int layer) { return layer >= 0 && layer < names.Count ? names[layer] : ""; }
-
-		public static int GetMask(params string[] layerNames)
-		{
-			int m = 0;
-			foreach (string n in layerNames)
-			{
-				int l = NameToLayer(n);
-				if (l >= 0) m |= 1 << l;
-			}
-			return m;
 		}
 	}
 }

@@ -72,9 +72,6 @@ namespace UnityEngine
 		public static void SetInt(string key, int value) { Data[key] = value; }
 		public static void SetFloat(string key, float value) { Data[key] = value; }
 		public static void SetString(string key, string value) { Data[key] = value ?? ""; }
-		public static bool HasKey(string key) { return Data.ContainsKey(key); }
-		public static void DeleteKey(string key) { Data.Remove(key); }
-		public static void DeleteAll() { Data.Clear(); }
 
 		public static void Save()
 		{

@@ -4,7 +4,7 @@ using System.Collections.Generic;
 
 namespace UnityEngine
 {
-	public enum Space { World, Self }
+	public enum Space { Self }
 
 	public class Transform : Component, IEnumerable
 	{
@@ -19,7 +19,6 @@ namespace UnityEngine
 		public Vector3 localPosition { get { return mPos; } set { mPos = value; } }
 		public Quaternion localRotation { get { return mRot; } set { mRot = value; } }
 		public Vector3 localScale { get { return mScale; } set { mScale = value; } }
-		public Vector3 localEulerAngles { get { return mRot.eulerAngles; } set { mRot = Quaternion.Euler(value); } }
 
 		public Vector3 position
 		{
@@ -33,16 +32,13 @@ namespace UnityEngine
 			set { mRot = mParent == null ? value : Quaternion.Inverse(mParent.rotation) * value; }
 		}
 
-		public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
 		public Vector3 lossyScale { get { return mParent == null ? mScale : Vector3.Scale(mParent.lossyScale, mScale); } }
 
-		public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+		public Vector3 forward { get { return rotation * Vector3.forward; } }
 		public Vector3 right { get { return rotation * Vector3.right; } }
 		public Vector3 up { get { return rotation * Vector3.up; } }
 
 		public Transform parent { get { return mParent; } set { SetParent(value, true); } }
-
-		public void SetParent(Transform p) { SetParent(p, true); }
 
 		public void SetParent(Transform p, bool worldPositionStays)
 		{
@@ -70,8 +66,6 @@ namespace UnityEngine
 
 		public Vector3 TransformPoint(Vector3 p) { return position + rotation * Vector3.Scale(lossyScale, p); }
 		public Vector3 InverseTransformPoint(Vector3 p) { return Divide(Quaternion.Inverse(rotation) * (p - position), lossyScale); }
-		public Vector3 TransformDirection(Vector3 d) { return rotation * d; }
-		public Vector3 InverseTransformDirection(Vector3 d) { return Quaternion.Inverse(rotation) * d; }
 
 		public Matrix4x4 localToWorldMatrix
 		{
@@ -82,34 +76,8 @@ namespace UnityEngine
 			}
 		}
 
-		public void Translate(Vector3 translation, Space relativeTo = Space.Self)
-		{
-			position += relativeTo == Space.Self ? TransformDirection(translation) : translation;
-		}
+		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) { mRot = mRot * Quaternion.AngleAxis(angle, axis); }
 
-		public void Translate(float x, float y, float z, Space relativeTo = Space.Self) { Translate(new Vector3(x, y, z), relativeTo); }
-
-		public void Rotate(Vector3 eulerAngles, Space relativeTo = Space.Self) { Apply(Quaternion.Euler(eulerAngles), relativeTo); }
-
-		public void Rotate(float x, float y, float z, Space relativeTo = Space.Self) { Apply(Quaternion.Euler(x, y, z), relativeTo); }
-
-		public void Rotate(Vector3 axis, float angle, Space relativeTo = Space.Self) { Apply(Quaternion.AngleAxis(angle, axis), relativeTo); }
-
-		void Apply(Quaternion q, Space relativeTo)
-		{
-			if (relativeTo == Space.Self) mRot = mRot * q;
-			else rotation = q * rotation;
-		}
-
-		public void RotateAround(Vector3 point, Vector3 axis, float angle)
-		{
-			Quaternion q = Quaternion.AngleAxis(angle, axis);
-			position = point + q * (position - point);
-			rotation = q * rotation;
-		}
-
-		public void LookAt(Transform target) { LookAt(target.position, Vector3.up); }
-		public void LookAt(Transform target, Vector3 worldUp) { LookAt(target.position, worldUp); }
 		public void LookAt(Vector3 worldPosition) { LookAt(worldPosition, Vector3.up); }
 
 		public void LookAt(Vector3 worldPosition, Vector3 worldUp)
@@ -129,12 +97,6 @@ namespace UnityEngine
 				while (t.mParent != null) t = t.mParent;
 				return t;
 			}
-		}
-
-		public bool IsChildOf(Transform p)
-		{
-			for (Transform t = this; t != null; t = t.mParent) if (t == p) return true;
-			return false;
 		}
 
 		// A direct child by name, or a path of names "a/b".
@@ -157,11 +119,6 @@ namespace UnityEngine
 		}
 
 		public Transform FindChild(string name) { return Find(name); }
-
-		public void DetachChildren()
-		{
-			foreach (Transform c in children.ToArray()) c.parent = null;
-		}
 
 		public IEnumerator GetEnumerator() { return children.ToArray().GetEnumerator(); }
 	}

@@ -5,7 +5,6 @@ using UnityEngine;
 // object carrying this component, which runs the fade on game time and then calls the optional completion action.
 public class CameraFade : MonoBehaviour
 {
-	public Color ScreenOverlayColor;
 	public float Alpha;
 
 	static CameraFade _instance;
@@ -32,7 +31,6 @@ public class CameraFade : MonoBehaviour
 	public static void StartAlphaFade(Color newScreenOverlayColor, bool isFadeIn, float fadeDuration, float fadeDelay, Action onFadeFinish = null)
 	{
 		CameraFade fade = Fade;
-		fade.ScreenOverlayColor = newScreenOverlayColor;
 		fade._from = isFadeIn ? 1f : 0f;
 		fade._to = isFadeIn ? 0f : 1f;
 		fade.Alpha = fade._from;
