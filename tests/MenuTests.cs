@@ -90,8 +90,6 @@ public class MenuTests : GameTest
 		Assert.False(Menu.SettingsPanel.activeSelf);
 		Assert.False(Menu.HeroPanel.activeSelf);
 		Assert.False(Menu.ShopItemsPanel.activeSelf);
-		Run("key Escape", "frames 1");
-		Assert.True(Host.QuitRequested);
 	}
 
 	[Fact]

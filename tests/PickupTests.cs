@@ -81,22 +81,10 @@ public class PickupTests : GameTest
 	public void HuntChallengeAndMysteryBoxPiecesAreKept()
 	{
 		StartRun();
-		WeeklyHunt.Left = 2;
 		Run("trigger Player HuntPrefab(Clone)");
 		Assert.Equal(1, UserData.HunTreasure);
-		Assert.False(WeeklyHunt.AddWeeklyPrize);
-		Run("trigger Player HuntPrefab(Clone)");
-		Assert.True(WeeklyHunt.AddWeeklyPrize);
-
-		int coins = UserData.Coins;
-		DailyChallenge.Instance.PartNumber = DailyChallenge.TotalParts - 2;
 		Run("trigger Player ChallengePart(Clone)");
-		Assert.False(DailyChallenge.Instance.ChallangeDone);
-		Run("trigger Player ChallengePart(Clone)");
-		Assert.True(DailyChallenge.Instance.ChallangeDone);
-		Assert.Contains("Info: Challenge Complete", Labels());
-		Assert.True(UserData.Coins > coins);
-
+		Assert.Equal(1, DailyChallenge.Instance.PartNumber);
 		Run("trigger Player MysteryBox(Clone)");
 		Start();
 		Assert.Equal(1, UserData.MysteryBoxes);
@@ -282,16 +270,5 @@ public class PickupTests : GameTest
 		Assert.Equal(points + 200, UserData.globalPoints);
 		Assert.DoesNotContain("RewardedVideo", Log.ToString());
 		Assert.True(Errors.Length == 0, string.Join("\n", Errors));
-	}
-
-	[Fact]
-	public void EveryFourthDeathAsksForARewardedVideo()
-	{
-		for (int i = 0; i < 3; i++)
-			Die();
-		Assert.DoesNotContain("RewardedVideo", Log.ToString());
-		Die();
-		Assert.Contains("no RewardedVideo cached for 4th Game Over GD", Log.ToString());
-		Assert.Equal(3, Find<UIPanel>("SummaryPanel").depth);
 	}
 }

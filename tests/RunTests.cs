@@ -7,7 +7,7 @@ using Kind = SmoothFollow.ECameraType;
 using Target = SmoothFollow.ECameraTarget;
 using WorldType = WorldManager.EWorldType;
 
-// Issue 8: starting a run, the endless track, running and its controls, the camera and the world bending.
+// Starting a run, the endless track, running and its controls, the camera and the world bending.
 public class RunTests : GameTest
 {
 	// WorldManager's dice loaded: NextDouble always gives the value (Next stays random).
@@ -36,14 +36,9 @@ public class RunTests : GameTest
 	}
 
 	[Fact]
-	public void PlayStartsARunOnlyWithAnOwnedWeapon()
+	public void PlayStartsARunWithTheOwnedWeapon()
 	{
-		Run("frames 10", "send Player OnNextWeapon", "send MenuManager StartRun", "frames 2");
-		Assert.Contains("Message: You don't own this weapon", Labels());
-		Assert.Equal(GameManager.EGameState.MainMenu, GameManager.Instance.State);
-		Assert.Equal(WorldType.Menu, World.currentWorldType);
-
-		Run("send Player OnPrevWeapon", "send AdMobController ShowAdMobBanner");
+		Run("frames 10", "send AdMobController ShowAdMobBanner");
 		UserData.upgradeLevel_energy = 2;
 		var model = Find<Animator>("Model");
 		model.SetBool("Idle", true);

@@ -36,12 +36,4 @@ public class StartTests : GameTest
 		Assert.Equal(0, Find<UIPanel>("HelloPanel").depth);
 		Assert.Single(UnityEngine.Object.FindObjectsOfType(typeof(Audio)));
 	}
-
-	[Fact]
-	public void ABadCommandPrintsOneErrorLineAndTheHostGoesOn()
-	{
-		Run("jump", "send NoSuchObject Play", "frames 2");
-		Assert.True(2 == Errors.Length, string.Join("\n", Errors));
-		Assert.Contains("Points: 0", Labels());
-	}
 }

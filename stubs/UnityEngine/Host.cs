@@ -21,7 +21,7 @@ namespace UnityEngine
 
 		public static void RunSeconds(float seconds)
 		{
-			for (double end = Engine.unscaledTime + seconds - 1e-6; Engine.unscaledTime < end;) Engine.Frame();
+			for (double end = Engine.time + seconds - 1e-6; Engine.time < end;) Engine.Frame();
 		}
 
 		public static void PressKey(KeyCode key) { Engine.nextKeys.Add(key); }
@@ -60,7 +60,7 @@ namespace UnityEngine
 		internal static List<MonoBehaviour> pending;
 		internal static GameObject creating;
 		internal static int loadedLevel, frameCount;
-		internal static double time, unscaledTime, levelLoadTime;
+		internal static double time, levelLoadTime;
 
 		internal static Component Create(GameObject go, Type type)
 		{
@@ -313,8 +313,7 @@ namespace UnityEngine
 		internal static void Frame()
 		{
 			float dt = Host.DeltaTime;
-			unscaledTime += dt;
-			time += dt * Time.timeScale;
+			time += dt;
 			frameCount++;
 			keys = nextKeys;
 			nextKeys = new HashSet<KeyCode>();
@@ -405,9 +404,8 @@ namespace UnityEngine
 			nextKeys.Clear();
 			pending = null;
 			creating = null;
-			time = unscaledTime = levelLoadTime = 0;
+			time = levelLoadTime = 0;
 			frameCount = loadedLevel = 0;
-			Time.timeScale = 1f;
 			Physics.gravity = new Vector3(0, -9.81f, 0);
 			Screen.sleepTimeout = -2;
 			Random.seed = 0;

@@ -6,8 +6,7 @@ namespace UnityEngine
 {
 	public static class Time
 	{
-		public static float timeScale = 1f;
-		public static float deltaTime { get { return Host.DeltaTime * timeScale; } }
+		public static float deltaTime { get { return Host.DeltaTime; } }
 		// FixedUpdate runs once a frame, so its step is the frame's.
 		public static float fixedDeltaTime { get { return deltaTime; } }
 		public static float time { get { return (float)Engine.time; } }

@@ -1,8 +1,7 @@
-using System;
 using UnityEngine;
 
 // Full-screen colour fade (after the well-known community CameraFade script). The static calls create a hidden
-// object carrying this component, which runs the fade on game time and then calls the optional completion action.
+// object carrying this component, which runs the fade on game time.
 public class CameraFade : MonoBehaviour
 {
 	public float Alpha;
@@ -15,7 +14,6 @@ public class CameraFade : MonoBehaviour
 	float _delay;
 	float _time;
 	bool _fading;
-	Action _onFadeFinish;
 
 	static CameraFade Fade
 	{
@@ -28,7 +26,7 @@ public class CameraFade : MonoBehaviour
 	}
 
 	// isFadeIn: from the colour to a clear screen; otherwise from clear to the colour.
-	public static void StartAlphaFade(Color newScreenOverlayColor, bool isFadeIn, float fadeDuration, float fadeDelay, Action onFadeFinish = null)
+	public static void StartAlphaFade(Color newScreenOverlayColor, bool isFadeIn, float fadeDuration, float fadeDelay)
 	{
 		CameraFade fade = Fade;
 		fade._from = isFadeIn ? 1f : 0f;
@@ -38,7 +36,6 @@ public class CameraFade : MonoBehaviour
 		fade._delay = fadeDelay;
 		fade._time = 0;
 		fade._fading = true;
-		fade._onFadeFinish = onFadeFinish;
 	}
 
 	public static void Die()
@@ -62,9 +59,5 @@ public class CameraFade : MonoBehaviour
 		if (_time < _duration)
 			return;
 		_fading = false;
-		Action finish = _onFadeFinish;
-		_onFadeFinish = null;
-		if (finish != null)
-			finish();
 	}
 }

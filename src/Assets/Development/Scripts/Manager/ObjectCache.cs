@@ -5,7 +5,6 @@ using UnityEngine;
 public class ObjectCache
 {
 	GameObject prefab;
-	Transform parent;
 	bool grow;
 	List<GameObject> elements = new List<GameObject>();
 	List<GameObject> free = new List<GameObject>();
@@ -14,7 +13,6 @@ public class ObjectCache
 	public ObjectCache(GameObject prefab, int count, Transform parent = null, bool grow = true)
 	{
 		this.prefab = prefab;
-		this.parent = parent;
 		this.grow = grow;
 		for (int i = 0; i < count; i++)
 			free.Add(Create());
@@ -23,8 +21,6 @@ public class ObjectCache
 	GameObject Create()
 	{
 		var obj = (GameObject)Object.Instantiate(prefab);
-		if (parent != null)
-			obj.transform.parent = parent;
 		obj.SetActive(false);
 		elements.Add(obj);
 		return obj;
@@ -52,8 +48,6 @@ public class ObjectCache
 	public void ReleaseElement(GameObject obj, bool toParent = true)
 	{
 		obj.SetActive(false);
-		if (toParent && parent != null)
-			obj.transform.parent = parent;
 		if (!free.Contains(obj))
 			free.Add(obj);
 	}
