@@ -6,6 +6,9 @@ using UnityEngine;
 // The host's input: one command a line, as a player's keys, buttons and touches reach the game.
 public static class Commands
 {
+	// The store's and the ad network's callbacks: only their SDKs report a purchase or a watched video, no button does.
+	static readonly string[] Callbacks = { "ConsumeProduct", "RestorePurchasesCompleted", "didCompleteRewardedVideoEvent" };
+
 	public static void Run(string line, TextWriter output)
 	{
 		var words = line.Trim().Split(new[] { ' ' }, StringSplitOptions.RemoveEmptyEntries);
@@ -26,10 +29,10 @@ public static class Commands
 					Host.PressKey((KeyCode)Enum.Parse(typeof(KeyCode), words[1], true));
 					return;
 				case "send/3":
-					Find(words[1]).SendMessage(words[2]);
+					Find(words[1]).SendMessage(Button(words[2]));
 					return;
 				case "send/4":
-					Find(words[1]).SendMessage(words[2], Argument(words[3]));
+					Find(words[1]).SendMessage(Button(words[2]), Argument(words[3]));
 					return;
 				case "trigger/3":
 					Touch(Find(words[1]), words[2], "OnTriggerEnter");
@@ -59,6 +62,13 @@ public static class Commands
 		if (found == null)
 			throw new ArgumentException("no active object named " + name);
 		return found;
+	}
+
+	static string Button(string method)
+	{
+		if (Array.IndexOf(Callbacks, method) >= 0)
+			throw new ArgumentException(method + " is no button's message");
+		return method;
 	}
 
 	static object Argument(string word)

@@ -115,8 +115,13 @@ public class PickupTests : GameTest
 	[Fact]
 	public void TheLastHeartEndsTheRunUnlessImmortal()
 	{
+		UserData.upgradeLevel_immortal = 1;
 		StartRun();
-		Run("send Player SetSkill Immortal", "key Space", "frames 1", "trigger FrontCollider Box", "frames 1");
+		Run("send Player SetSkill Immortal", "key Space", "frames 1");
+		Assert.True(Player.IsImmortal);
+		Assert.Contains("PowerUps: Immortality 10", Labels());
+		Assert.Equal(0, UserData.upgradeLevel_immortal);
+		Run("trigger FrontCollider Box", "frames 1");
 		Assert.False(Player.IsDead);
 		Assert.False(Player.IsImmortal);
 		float distance = PlayerMove.Instance.TotalDistance;
@@ -224,9 +229,9 @@ public class PickupTests : GameTest
 		Run("trigger Player GameTrigger");
 		Assert.Equal(CharacterSkills.ECharacterSkills.None, CharacterSkills.CharacterState);
 
+		// None bought: the skill runs its time without immortality.
 		UseSkill("Immortal");
-		Assert.True(Player.IsImmortal);
-		Assert.Contains("PowerUps: Immortality 10", Labels());
+		Assert.False(Player.IsImmortal);
 		Run("seconds 5");
 		Assert.Equal(CharacterSkills.ECharacterSkills.None, CharacterSkills.CharacterState);
 

@@ -28,6 +28,9 @@ public class ServiceTests : GameTest
 		Assert.Equal("pending...", ShopManager.Instance.GetPrice(ShopManager.ShopProductsEnum.coin_pack_1));
 		Assert.False(ShopManager.productsDataDonwloaded);
 		Assert.Equal(0, UserData.coins);
+		Run("send ShopManager ConsumeProduct " + Shop + "coin_pack_1", "send ShopManager RestorePurchasesCompleted " + Shop + "coin_pack_1");
+		Assert.Equal(0, UserData.coins);
+		Assert.Equal(2, Errors.Length);
 
 		IAP.TestCompletePurchase(Shop + "coin_pack_1");
 		Assert.Equal(7000, UserData.coins);
@@ -35,7 +38,7 @@ public class ServiceTests : GameTest
 		Run("frames 3");
 		Assert.Equal(7000, UserData.coins);
 		Assert.Contains("Coins: ($) 7000", Labels());
-		Assert.Empty(Errors);
+		Assert.Equal(2, Errors.Length);
 	}
 
 	[Fact]
@@ -102,9 +105,11 @@ public class ServiceTests : GameTest
 		Run("frames 3", "send MenuManager OnMoreGames", "send MoreGames OnClick", "send ChartboostController CheckInternet");
 		Assert.Equal(1, Count("no MoreApps cached for More Apps GD"));
 		Assert.Contains("Message: Internet Connection is not reachable", Labels());
+		Run("send ChartboostController didCompleteRewardedVideoEvent 250");
+		Assert.Equal(0, UserData.Coins);
 		Chartboost.TestCompleteRewardedVideo(250);
 		Assert.Equal(250, UserData.Coins);
-		Assert.Empty(Errors);
+		Assert.Single(Errors);
 	}
 
 	[Fact]

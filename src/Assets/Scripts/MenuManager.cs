@@ -301,6 +301,7 @@ public class MenuManager : SingletonBehaviour<MenuManager>
 			SingletonBehaviour<CharacterManager>.Instance.MaxLife = 2 + ((UserData.upgradeLevel_energy));
 			SingletonBehaviour<CharacterManager>.Instance.Life = SingletonBehaviour<CharacterManager>.Instance.MaxLife;
 			SingletonBehaviour<CharacterManager>.Instance.MultiplierTime = SingletonBehaviour<CharacterManager>.Instance.BaseMultiplierTime + SingletonBehaviour<CharacterManager>.Instance.BaseMultiplierPerLevel * UserData.upgradeLevel_multiplier;
+			SingletonBehaviour<CharacterManager>.Instance.ImmortalityNumber = UserData.upgradeLevel_immortal;
 			SingletonBehaviour<WorldManager>.Instance.ExitMenuWorld();
 			SingletonBehaviour<NGuiHud>.Instance.SetHearts(SingletonBehaviour<CharacterManager>.Instance.Life);
 			SingletonBehaviour<NGuiHud>.Instance.OnShowHud();
