@@ -86,6 +86,8 @@ public static class Commands
 	static void Touch(GameObject target, string otherName, string message)
 	{
 		var other = GameObject.Find(otherName);
+		if (Off(target) || Off(other))
+			return;
 		Collider temporary = null;
 		if (other == null || other.GetComponent<Collider>() == null)
 		{
@@ -106,6 +108,8 @@ public static class Commands
 	static void Collide(GameObject target, string otherName)
 	{
 		var other = GameObject.Find(otherName);
+		if (Off(target) || Off(other))
+			return;
 		GameObject temporary = null;
 		if (other == null || other.GetComponent<Collider>() == null)
 		{
@@ -120,6 +124,13 @@ public static class Commands
 			other.SendMessage("OnCollisionEnter", new Collision { collider = target.GetComponent<Collider>(), relativeVelocity = -velocity, contacts = new[] { contact } }, SendMessageOptions.DontRequireReceiver);
 		if (temporary != null)
 			UnityEngine.Object.Destroy(temporary);
+	}
+
+	// A disabled collider raises no trigger and no collision.
+	static bool Off(GameObject body)
+	{
+		var collider = body != null ? body.GetComponent<Collider>() : null;
+		return collider != null && !collider.enabled;
 	}
 
 	static Vector3 Velocity(GameObject body)

@@ -65,6 +65,7 @@ public class CombatTests : GameTest
 		Run("send Player UseRockets");
 		Assert.Equal(3 * 5 + 2 * 5, NGuiHud.Score - score);
 		Assert.True(skeleton.HitPoints == 0 && skeleton.GetComponent<StairDismount>().IsKnocked && skeleton.transform.parent == null && !panel.activeSelf);
+		Assert.True(skeleton.rigidbody.velocity.magnitude > PlayerMove.Instance.speed * 2.5f);
 		Assert.Contains("BonusLevel", counted);
 		Run("seconds 1");
 		Assert.InRange(NGuiHud.Coins - coins, 4, 6);

@@ -56,6 +56,11 @@ public class ProgressTests : GameTest
 
 		StartWith();
 		Assert.Equal(new[] { "2/10", "+2", "Coins Amateur", "10%" }, new[] { Text("MissionSet"), Text("MissionMultiplier"), Text("MissionTitle0"), Text("MissionProgress0") });
+
+		// Here a tick is 30 points: 1980 -> 2010 still completes "Collect 2000 Points".
+		Run("send MenuManager StartRun");
+		Until(() => NGuiHud.Score > 2000);
+		Assert.Contains("Info: Achievement Complete!!!\nCollect 2000 Points", Labels());
 		Assert.True(Errors.Length == 0, string.Join("\n", Errors));
 	}
 
@@ -137,10 +142,13 @@ public class ProgressTests : GameTest
 		Run("send BuyRareChest OnBuy");
 		Run("send BuyDailyChest OnBuy");
 		Assert.True(Shows("Slot_1_1", "Rare") && Shows("Slot_1_2", "Daily"));
+		int coins = UserData.Coins, diamonds = UserData.upgradeLevel_diamonds;
 		Run("send Slot_1_1 OnClick", "send ChestManager OnStartChestLottery");
 		Assert.False(Shows("Slot_1_1", "Rare"));
 		Assert.True(GameObject.Find("RareChest").activeSelf);
-		Assert.Single(ChestManager.Instance.Prizes, prize => prize.activeSelf);
+		var prize = Assert.Single(ChestManager.Instance.Prizes, shown => shown.activeSelf);
+		Assert.Equal(prize.name.StartsWith("Coin"), UserData.Coins > coins);
+		Assert.Equal(prize.name.StartsWith("Diamond"), UserData.upgradeLevel_diamonds > diamonds);
 		Run("seconds 2");
 		Assert.Null(GameObject.Find("ChestOpenPanel"));
 		Run("send BuyEpicChest OnBuy");

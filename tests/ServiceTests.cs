@@ -139,8 +139,13 @@ public class ServiceTests : GameTest
 		Assert.False(Nextpeer.IsCurrentlyInTournament());
 		Assert.True(Nextpeer.LastReportedScore >= last);
 		Assert.Contains("Nextpeer: tournament over, final score " + Nextpeer.LastReportedScore, Log.ToString());
+		Assert.NotEqual(3, Find<UIPanel>("SummaryPanel").depth);
 		Run("seconds 4");
 		Assert.Equal(reports, Count("Nextpeer: score "));
+
+		// The results dashboard is left: the next run's game over shows its summary.
+		GameOver();
+		Assert.Equal(3, Find<UIPanel>("SummaryPanel").depth);
 		Assert.Empty(Errors);
 	}
 

@@ -27,7 +27,10 @@ public class TrackTests : GameTest
 		Assert.True(pieces[1].velocity == Vector3.zero && pieces[1].transform.localPosition == Vector3.up * 0.5f);
 		Run("trigger Player Mailbox0");
 		Assert.Equal(20, NGuiHud.Coins);
-		Assert.InRange(Enumerable.Range(1, 5).Count(i => Find<DestructableObject>("Mailbox" + i).primaryObject.activeSelf), 1, 4);
+		var hidden = Enumerable.Range(1, 5).Select(i => Find<DestructableObject>("Mailbox" + i)).Where(mailbox => !mailbox.primaryObject.activeSelf).ToArray();
+		Assert.InRange(hidden.Length, 1, 4);
+		Run("trigger Player " + hidden[0].name);
+		Assert.Equal(20, NGuiHud.Coins);
 		Assert.Empty(Errors);
 	}
 
@@ -41,6 +44,8 @@ public class TrackTests : GameTest
 		Assert.Equal(25, NGuiHud.Coins);
 		Near(velocity + Vector3.up * 1.5f * velocity.magnitude, hips.velocity / 1000);
 		Assert.False(skater.animation.enabled || skater.collider.enabled || skater.transform.FindChild("Board").collider.enabled || !hips.collider.enabled);
+		Run("trigger Player Skater");
+		Assert.Equal(25, NGuiHud.Coins);
 		hips.transform.localPosition = Vector3.up * 9;
 		Run("seconds 3.1");
 		Assert.True(skater.animation.enabled && skater.collider.enabled && hips.velocity == Vector3.zero && hips.transform.localPosition == Vector3.up);

@@ -10,6 +10,8 @@ public class PlayerAttack : MonoBehaviour
 	public float AttackTime = 1f;
 	public float ReloadDuration = 2f;
 	public float HitForce = 8f;
+	// A knocked enemy is thrown ahead at this many times the player's speed: over 2.5, it knocks down the enemy it hits.
+	public float ThrowFactor = 3f;
 	public float ContactRange = 2f;
 	public float GrenadeDistance = 12f;
 	public float GrenadeRadius = 6f;
@@ -163,7 +165,7 @@ public class PlayerAttack : MonoBehaviour
 		if (enemy.HitPoints <= 0)
 			return;
 		Vector3 direction = (enemy.transform.position - transform.position).normalized;
-		enemy.SetDamage(damage, HitForce, direction * HitForce, transform.right * HitForce, true);
+		enemy.SetDamage(damage, HitForce, direction * PlayerMove.Instance.speed * ThrowFactor, transform.right * HitForce, true);
 		if (enemy.HitPoints == 0)
 		{
 			_seen.Remove(enemy);

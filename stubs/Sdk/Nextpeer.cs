@@ -1,4 +1,5 @@
-// Stand-in for the Nextpeer plugin: a plain stand-in (no network; launching the dashboard starts one local tournament).
+// Stand-in for the Nextpeer plugin: a plain stand-in (no network; launching the dashboard starts one local tournament,
+// whose end shows the results dashboard until the player leaves it a moment later).
 using System;
 using UnityEngine;
 
@@ -89,5 +90,26 @@ public static class Nextpeer
 	{
 		inTournament = false;
 		if (DidTournamentEnd != null) DidTournamentEnd();
+		if (DashboardWillAppear != null) DashboardWillAppear();
+		if (DashboardDidAppear != null) DashboardDidAppear();
+		GameObject results = new GameObject("NextpeerResults");
+		UnityEngine.Object.DontDestroyOnLoad(results);
+		results.AddComponent<ResultsDashboard>();
+	}
+
+	// The results dashboard on screen, over the game's own scene loads, until the player leaves it.
+	class ResultsDashboard : MonoBehaviour
+	{
+		void Start()
+		{
+			Invoke("Leave", 2f);
+		}
+
+		void Leave()
+		{
+			if (DashboardWillDisappear != null) DashboardWillDisappear();
+			if (DashboardDidDisappear != null) DashboardDidDisappear();
+			Destroy(gameObject);
+		}
 	}
 }

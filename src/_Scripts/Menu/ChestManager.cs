@@ -224,6 +224,7 @@ public class ChestManager : SingletonBehaviour< ChestManager >
 		int prizeNumber = ( WorldManager.Random.Next() % Prizes.Length );
 		_chosenPrize = Prizes[ prizeNumber ];
 		_chosenPrize.SetActive( true );
+		AddItem( _chosenPrize.name );
 		
 		PrizeAnimation.Play();
 		

@@ -49,7 +49,7 @@ public class NGuiHud : SingletonBehaviour<NGuiHud>
 		int points = PointsPerTick * (GameManager.Instance.PointMultiplier + GAchievementsMultiplier);
 		Score += points;
 		if (Score > 0)
-			ScoreScript.Instance.OnAchivment(GAchievement.EAchivmentType.Points, true, points);
+			Report(GAchievement.EAchivmentType.Points, points);
 		ShowTotals();
 	}
 
@@ -58,11 +58,15 @@ public class NGuiHud : SingletonBehaviour<NGuiHud>
 		Coins += count;
 		CoinLevel = Mathf.Max(CoinLevel, Coins / CoinsPerLevel);
 		if (Coins > 0)
-		{
-			for (int i = 0; i < count; i++)
-				ScoreScript.Instance.OnAchivment(GAchievement.EAchivmentType.Coins, true, 1);
-		}
+			Report(GAchievement.EAchivmentType.Coins, count);
 		ShowTotals();
+	}
+
+	// A mission is done when its count equals its target exactly, so points and coins are reported one at a time.
+	static void Report(GAchievement.EAchivmentType type, int count)
+	{
+		for (int i = 0; i < count; i++)
+			ScoreScript.Instance.OnAchivment(type, true, 1);
 	}
 
 	static void ShowTotals()
@@ -102,7 +106,7 @@ public class NGuiHud : SingletonBehaviour<NGuiHud>
 	{
 		points *= CharacterManager.Instance.WeaponScoreMultiplier * GameManager.Instance.PointMultiplier;
 		Score += points;
-		ScoreScript.Instance.OnAchivment(GAchievement.EAchivmentType.Points, true, points);
+		Report(GAchievement.EAchivmentType.Points, points);
 		ShowTotals();
 		BonusLabel.text = "+" + points;
 		BonusLabel.gameObject.SetActive(true);
