@@ -142,6 +142,7 @@ public class ProgressTests : GameTest
 		Run("send BuyRareChest OnBuy");
 		Run("send BuyDailyChest OnBuy");
 		Assert.True(Shows("Slot_1_1", "Rare") && Shows("Slot_1_2", "Daily"));
+		Assert.Equal(8750, UserData.coins);
 		int coins = UserData.Coins, diamonds = UserData.upgradeLevel_diamonds;
 		Run("send Slot_1_1 OnClick", "send ChestManager OnStartChestLottery");
 		Assert.False(Shows("Slot_1_1", "Rare"));
@@ -163,11 +164,14 @@ public class ProgressTests : GameTest
 	[Fact]
 	public void AFullInventoryTakesNoChestUntilOneIsOpened()
 	{
+		StartWith("coins", 5000);
 		var chests = ChestManager.Instance;
 		for (int i = 0; i < 25; i++)
 			chests.AddChest(ChestManager.EChestType.Standard);
 		Assert.True(chests.IsFull);
 		Assert.All(chests.Inventory, chest => Assert.Equal(2, chest));
+		Run("send BuyLegendaryChest OnBuy");
+		Assert.Equal(5000, UserData.coins);
 		Run("send Slot_3_2 OnClick");
 		chests.AddChest(ChestManager.EChestType.Legendary);
 		Assert.Equal(5, chests.Inventory[9]);

@@ -183,6 +183,8 @@ public class ItemController : MonoBehaviour
 				itemType == EItemType.EIT_CHEST_EPIC ||
 				itemType == EItemType.EIT_CHEST_LEGENDARY)
 		{
+			if(!ChestManager.Instance.IsFull)
+				UserData.coins -= Cost;
 			switch(itemType)
 			{
 			case EItemType.EIT_CHEST_DAILY:
