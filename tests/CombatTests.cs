@@ -41,6 +41,8 @@ public class CombatTests : GameTest
 		Assert.True(explosion.localScale == Vector3.one * 2 && explosion.renderer.material.GetVector("_ChannelFactor") == new Vector4(3, 3, 0, 0));
 		Run("send Explosion Stop");
 		Assert.True(explosion.localScale == Vector3.zero);
+		Run("send Explosion Play", "frames 2", "send Explosion Stop", "frames 2");
+		Assert.True(explosion.localScale == Vector3.zero);
 		UserData.GrenadesCount = 0;
 		Run("send Player UseSpecialWeapon");
 		Assert.False(Hero.Model.GetComponent<Animator>().GetBool("Throw"));

@@ -95,10 +95,11 @@ public class MenuTests : GameTest
 	[Fact]
 	public void EscapeInTheMenuClosesTheOpenPanelThenQuits()
 	{
-		Run("frames 3", "key Escape", "frames 1");
+		// Held for two frames, it closes the panel only.
+		Run("frames 3", "key Escape", "frames 1", "key Escape", "frames 1");
 		Assert.Equal("2<", Shown("HelloPanel"));
 		Assert.False(Host.QuitRequested);
-		Run("key Escape", "frames 1");
+		Run("frames 1", "key Escape", "frames 1");
 		Assert.True(Host.QuitRequested);
 	}
 

@@ -115,18 +115,20 @@ public class PickupTests : GameTest
 	[Fact]
 	public void TheLastHeartEndsTheRunUnlessImmortal()
 	{
-		UserData.upgradeLevel_immortal = 1;
+		UserData.upgradeLevel_immortal = 2;
 		StartRun();
 		Run("send Player SetSkill Immortal", "key Space", "frames 1");
 		Assert.True(Player.IsImmortal);
 		Assert.Contains("PowerUps: Immortality 10", Labels());
-		Assert.Equal(0, UserData.upgradeLevel_immortal);
+		Assert.Equal(1, UserData.upgradeLevel_immortal);
 		Run("trigger FrontCollider Box", "frames 1");
 		Assert.False(Player.IsDead);
 		Assert.False(Player.IsImmortal);
 		float distance = PlayerMove.Instance.TotalDistance;
 		Run("seconds 1");
 		Assert.True(PlayerMove.Instance.TotalDistance > distance);
+		Run("seconds 4");	// the skill's end spends no more
+		Assert.True(UserData.upgradeLevel_immortal == 1 && !Player.IsImmortal);
 
 		Run("trigger BufforCollider Box", "frames 2");
 		Assert.False(Player.IsDead);
@@ -220,6 +222,8 @@ public class PickupTests : GameTest
 		Assert.False(Find<BoxCollider>("FrontCollider").enabled);
 		Run("seconds 1");
 		Assert.True(Find<BoxCollider>("FrontCollider").enabled);
+		Run("trigger Player BonusLevel(Clone)", "seconds 10");	// its wings, hidden in the bonus level, come back as they were
+		Assert.True(Player.JetWingsTool.localRotation == Quaternion.identity);
 
 		UseSkill("DoubleJump");
 		Run("key UpArrow", "frames 5", "key UpArrow", "frames 1");

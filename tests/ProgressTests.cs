@@ -175,6 +175,9 @@ public class ProgressTests : GameTest
 		Run("send Slot_3_2 OnClick");
 		chests.AddChest(ChestManager.EChestType.Legendary);
 		Assert.Equal(5, chests.Inventory[9]);
+		ChestManager.OnReset();
+		chests.AddChest(ChestManager.EChestType.Rare);
+		Assert.Equal(3, chests.Inventory[0]);
 	}
 
 	[Fact]
@@ -191,6 +194,7 @@ public class ProgressTests : GameTest
 		Assert.True(Errors.Length == 0, string.Join("\n", Errors));
 
 		StartWith("ChallangeId", 6, "ChallangePartNumber", 3);
+		Assert.True(DailyChallenge.IsAvailable());	// the seventh day is played too
 		Run("send MenuManager StartRun", "seconds 2", "trigger Player ChallengePart(Clone)");
 		Assert.Equal(1, UserData.MysteryBoxes);
 	}
@@ -221,6 +225,8 @@ public class ProgressTests : GameTest
 		Run("send MenuManager StartRun", "seconds 2", "trigger Player HuntPrefab(Clone)");
 		BackToMenu();
 		Assert.Equal(10, UserData.upgradeLevel_diamonds);
+		Assert.Equal("0/10", Text("HuntCount0"));
+		StartWith("HuntId", 4);	// all hunts passed: over from the first
 		Assert.Equal("0/10", Text("HuntCount0"));
 		Assert.True(Errors.Length == 0, string.Join("\n", Errors));
 	}
@@ -261,6 +267,7 @@ public class ProgressTests : GameTest
 	[Fact]
 	public void ExperienceLevelsUpAtEachLevelsNeedAndResetStartsAnew()
 	{
+		Run("frames 3");
 		UserData.Experience = 1000 + 2462;
 		Assert.Equal(new[] { 3, 0, 4171 }, new[] { UserData.Level, UserData.Experience, UserData.NextLevelExperience });
 		UserData.coins = 900;
@@ -269,6 +276,7 @@ public class ProgressTests : GameTest
 		UserData.Reset();
 		Assert.Equal(new[] { 1, 0, 0 }, new[] { UserData.Level, UserData.Experience, UserData.coins });
 		Assert.True(UserData.firstTime);
+		Assert.Equal(1, PlayerPrefs.GetInt("firstTime"));
 		Assert.False(UserData.IsWeaponUnlocked(4));
 		Assert.False(GAchievementLibrary.GetMissionStatus(0));
 	}

@@ -24,6 +24,7 @@ public class StartTests : GameTest
 		Assert.Contains("no Interstitial cached for " + ChartboostController.BootUp, Log.ToString());
 		Assert.Contains("Coins: ($) 0", Labels());
 		Assert.Contains("Level: Level 1", Labels());
+		Assert.Equal(1, UserData.Level1unLocked);
 		Assert.Empty(Errors);
 	}
 

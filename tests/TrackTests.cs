@@ -99,6 +99,14 @@ public class TrackTests : GameTest
 		var fork = WorldManager.Instance.currentNode.RelatedNode.transform;
 		info = SplineManager.I[WorldManager.Instance.currentNode];
 		Near(fork.right, info.getRotation(0, 2, info.lengths[0][2] - 0.1f, fork) * Vector3.forward);
+
+		// The road's lane 2 is 20 long; a spline starts at its start point, is raised by its offset, scaled, then turned.
+		Assert.Equal(20, spline.getDistance(2, 3), 3);
+		spline.StartPoint = 1;
+		spline.YAxisOffset = 1;
+		spline.transform.localScale = new Vector3(2, 1, 1);
+		spline.transform.localRotation = Quaternion.AngleAxis(90, Vector3.up);
+		Near(new Vector3(5, 1, -3), spline.GetWaypoints(3)[2, 2]);
 	}
 
 	[Fact]

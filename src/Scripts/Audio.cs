@@ -129,6 +129,8 @@ public class Audio : MonoBehaviour
 
         lastTimePickUp = Time.timeSinceLevelLoad;
         this.CoinSound.volume = 1;
+        tavernMusicDefaultVolume = TavernMusic.volume;
+        tavernAmbientDefaultVolume = TavernAmbient.volume;
 
         _sfxList = new List<AudioSource>()
         {
@@ -219,6 +221,7 @@ public class Audio : MonoBehaviour
                 this.CoinSound.pitch = 0.7f + this.pitch * 2;
             }else{
                 this.pitch = 0f;
+                this.CoinSound.pitch = 1f;
             }
 
             this.lastTimePickUp = Time.time;

@@ -79,10 +79,7 @@ public class DailyChallenge : SingletonBehaviour<DailyChallenge>
 
     public void LoadChallenge()
     {
-        if (ChallengeId >= MaxChallengeId)
-        {
-            IsChallengeFinished = true;
-        }
+        IsChallengeFinished = ChallengeId > MaxChallengeId;
 
         if (!IsChallengeFinished)
         {

@@ -270,7 +270,7 @@ public class UserData : MonoBehaviour{
 		nflRobo = PlayerPrefs.GetInt("nflRobo") == 1 ? true : false;
 		firstTime = (PlayerPrefs.GetInt("firstTime",1) == 1) ? true : false;
 		difficultyLevel = PlayerPrefs.GetInt("difficultyLevel",1);	
-		Level1unLocked = PlayerPrefs.GetInt("Level1unLocked");
+		Level1unLocked = PlayerPrefs.GetInt("Level1unLocked", 1);
 		Level2unLocked = PlayerPrefs.GetInt("Level2unLocked");
 		Level3unLocked = PlayerPrefs.GetInt("Level3unLocked");
         UfoTutorialDone = PlayerPrefs.GetInt("UfoTutorialDone");
@@ -287,6 +287,8 @@ public class UserData : MonoBehaviour{
             owned_roller[i] = PlayerPrefs.GetInt("owned_roller" + i) != 0;
         }
 
+		DataChangeHandler handler = loadEvent;
+		if(handler != null) handler();
     }
 	public static float getFloatByName(string paramName){
 		return PlayerPrefs.GetFloat(paramName);
@@ -348,12 +350,11 @@ public class UserData : MonoBehaviour{
 		MaleChosenSkin = 0;
 		FemaleChosenSkin = 0;
     
+		firstTime = true;
 
         Save();
 		Load();
 		GAchievementLibrary.Reset();
-
-		firstTime = true;
 	}
 	
 	public static bool IsCharacterOwned(){

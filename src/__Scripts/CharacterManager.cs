@@ -418,7 +418,11 @@ public class CharacterManager : SingletonBehaviour<CharacterManager>
     public void HideTool()
     {
         if (chosenTool != null)
+        {
+            chosenToolPosition = chosenTool.localPosition;
+            chosenToolRotation = chosenTool.localRotation;
             chosenTool.gameObject.SetActive(false);
+        }
     }
     public void ShowTool()
     {

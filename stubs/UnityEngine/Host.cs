@@ -53,7 +53,7 @@ namespace UnityEngine
 		internal static readonly Dictionary<int, KeyValuePair<string, Action>> scenes = new Dictionary<int, KeyValuePair<string, Action>>();
 		internal static readonly List<Invocation> invokes = new List<Invocation>();
 		internal static readonly List<Coroutine> coroutines = new List<Coroutine>();
-		internal static HashSet<KeyCode> keys = new HashSet<KeyCode>(), nextKeys = new HashSet<KeyCode>();
+		internal static HashSet<KeyCode> keys = new HashSet<KeyCode>(), nextKeys = new HashSet<KeyCode>(), lastKeys = new HashSet<KeyCode>();
 		static readonly Dictionary<(Type, string, bool), MethodInfo> methods = new Dictionary<(Type, string, bool), MethodInfo>();
 
 		// Non-null while a scene is being built: the behaviours whose Awake/OnEnable wait for the build's end.
@@ -348,6 +348,7 @@ namespace UnityEngine
 			}
 			coroutines.RemoveAll(c => c.done);
 			foreach (MonoBehaviour mb in all) if (Runs(mb) && mb.started) Send(mb, "LateUpdate");
+			lastKeys = keys;
 			keys = new HashSet<KeyCode>();
 		}
 
@@ -402,6 +403,7 @@ namespace UnityEngine
 			coroutines.Clear();
 			keys.Clear();
 			nextKeys.Clear();
+			lastKeys.Clear();
 			pending = null;
 			creating = null;
 			time = levelLoadTime = 0;

@@ -22,7 +22,7 @@ namespace UnityEngine
 
 	public static class Input
 	{
-		public static bool GetKeyDown(KeyCode key) { return Engine.keys.Contains(key); }
+		public static bool GetKeyDown(KeyCode key) { return Engine.keys.Contains(key) && !Engine.lastKeys.Contains(key); }
 		public static bool GetKey(KeyCode key) { return Engine.keys.Contains(key); }
 		public static Vector3 acceleration { get { return Host.Acceleration; } }
 	}

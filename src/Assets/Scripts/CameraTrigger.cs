@@ -72,7 +72,7 @@ public class CameraTrigger : MonoBehaviour {
 	}
 	
 	void OnTriggerExit(Collider other){
-		if (ChangeCamera == SmoothFollow.ECameraType.HeightStandard)
+		if (ChangeCamera == SmoothFollow.ECameraType.HeightStandard && other.name == "Player")
 		{
 			Camera.main.GetComponent<SmoothFollow>().SetCameraTarget(SmoothFollow.ECameraTarget.Standard);
 			Debug.Log("LOWER CAMERA");

@@ -64,6 +64,7 @@ public class ExplosionController : MonoBehaviour {
 
     public void Stop()
     {
+        StopCoroutine("Explosion");
         transform.localScale = new Vector3(0, 0, 0);
     }
 }

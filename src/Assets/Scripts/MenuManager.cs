@@ -230,7 +230,7 @@ public class MenuManager : SingletonBehaviour<MenuManager>
 
 	private void Update()
 	{
-		if (Input.GetKey(KeyCode.Escape))
+		if (Input.GetKeyDown(KeyCode.Escape))
 		{
 			if (SingletonBehaviour<GameManager>.Instance.State == GameManager.EGameState.MainMenu)
 			{

@@ -214,6 +214,7 @@ public class ChestManager : SingletonBehaviour< ChestManager >
 		{
 			ChestManager.Instance.Inventory[ i ] = 0;
 		}
+		ChestManager.Instance.UpdateSlots();
 		
 		OnSave();
 	}	

@@ -142,7 +142,8 @@ public class CharacterSkills : MonoBehaviour
 	private void OnImmortal(bool enable)
 	{
 		CharacterSkills.CharacterState = ((!enable) ? CharacterSkills.ECharacterSkills.None : CharacterSkills.ECharacterSkills.Immortal);
-		CharacterManager.Instance.AddPowerUp(CollectableManager.PowerUpType.Immortality);
+		if (enable)
+			CharacterManager.Instance.AddPowerUp(CollectableManager.PowerUpType.Immortality);
 	}
 
 	private void OnJetPack(bool enable)

@@ -5,6 +5,7 @@ using UnityEngine;
 public class CameraFade : MonoBehaviour
 {
 	public float Alpha;
+	public Color ScreenOverlayColor;
 
 	static CameraFade _instance;
 
@@ -29,6 +30,7 @@ public class CameraFade : MonoBehaviour
 	public static void StartAlphaFade(Color newScreenOverlayColor, bool isFadeIn, float fadeDuration, float fadeDelay)
 	{
 		CameraFade fade = Fade;
+		fade.ScreenOverlayColor = newScreenOverlayColor;
 		fade._from = isFadeIn ? 1f : 0f;
 		fade._to = isFadeIn ? 0f : 1f;
 		fade.Alpha = fade._from;

@@ -38,8 +38,8 @@ public class PartCollision : MonoBehaviour {
     }
     void OnTriggerExit(Collider other)
     {
-        IsColliding = false;
         CollectInfo(other);
+        IsColliding = false;
     }
     void OnCollisionEnter(Collision collision)
     {

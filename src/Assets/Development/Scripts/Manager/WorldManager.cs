@@ -312,7 +312,7 @@ public class WorldManager : SingletonBehaviour<WorldManager>
 			{
 				if (BonusLevelEnabled)
 					BonusLevelPool.ReleaseElement(item.RelatedNode);
-				else if (!isMenuSegment)
+				else if (item.RelatedNode != MenuSegment)
 					SegmentsPool[item.NodePrefab.Index].ReleaseElement(item.RelatedNode);
 				else
 				{

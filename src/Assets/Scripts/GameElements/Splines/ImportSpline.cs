@@ -48,7 +48,7 @@ public class ImportSpline : MonoBehaviour {
 	{
 		Vector3[,] w = GetWaypoints(num);
 		float dist=0f;
-		for( int i=0;i<w.GetLength(1)-1;i+=2)
+		for( int i=0;i<w.GetLength(1)-1;i++)
 		{
 			dist +=(w[spnum,i+1]-w[spnum,i]).magnitude;
 		}
@@ -57,17 +57,18 @@ public class ImportSpline : MonoBehaviour {
 	
 	static Vector3[] GetPoints(Mesh mMesh,Transform transform, Vector3 posmod)
 	{
-		float YAxisOffset = 0f;
-		int StartPoint = 0;
+		ImportSpline spline = transform.GetComponent<ImportSpline>();
+		float YAxisOffset = spline != null ? spline.YAxisOffset : 0f;
+		int StartPoint = spline != null ? spline.StartPoint : 0;
 		Vector3[] tmp = (Vector3[])mMesh.vertices.Clone();
 		//move to world coordinates
 		for (var i=0;i<tmp.Length;i++)
 		{
 			// scale with localScale
-			tmp[i] = transform.rotation * tmp[i];
 			tmp[i].x *= transform.localScale.x;			
 			tmp[i].y *= transform.localScale.y;			
 			tmp[i].z *= transform.localScale.z;
+			tmp[i] = transform.rotation * tmp[i];
 			// offset
 			tmp[i] = tmp[i] + transform.position + posmod;
 			

@@ -153,6 +153,7 @@ public class WeeklyHunt : SingletonBehaviour<WeeklyHunt>
 		if(ChallengeId== HuntBackground.Length)
 		{
 			HuntComplete = true;
+			ChallengeId--;
 		}
 		if(ChallengeId+1 == HuntBackground.Length && UserData.HunTreasure >= Value[ChallengeId])
 		{

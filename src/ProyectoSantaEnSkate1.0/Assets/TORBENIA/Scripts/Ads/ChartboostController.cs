@@ -24,6 +24,7 @@ public class ChartboostController : SingletonBehaviour<ChartboostController>
 		
 		if (_initialized) {            
 			Destroy (gameObject);
+			return;
 		} else {
 			_initialized = true;
 		}
@@ -37,7 +38,7 @@ public class ChartboostController : SingletonBehaviour<ChartboostController>
 	
 	void Start ()
 	{
-		Chartboost.cacheMoreApps ("None");		
+		Chartboost.cacheMoreApps (MoreApps);		
 		Chartboost.cacheRewardedVideo (EarnCoins);
 		Chartboost.cacheRewardedVideo (GameOver4);
 		Chartboost.cacheRewardedVideo (Shop);
@@ -197,6 +198,10 @@ public class ChartboostController : SingletonBehaviour<ChartboostController>
 	void didFinishRewardedVideoEvent (string location, string reason)
 	{
 		clicked = false;
+		if (muteSound) {
+			Audio.Instance.MuteSFX (false);
+			Audio.Instance.MuteBGS (false);
+		}
 		if (MenuManager.ShowSummary) {
 			showInterstitial (location);				
 		}

@@ -12,6 +12,7 @@ public class FlurryController : SingletonBehaviour<FlurryController>
 		
 		if (_initialized) {            
 			Destroy (gameObject);
+			return;
 		} else {
 			_initialized = true;
 		}
