@@ -50,7 +50,7 @@ public class UserData : MonoBehaviour{
 		get{
 				//optimized for non-onstant access
 				if(_updateLevel != Level){
-					_nextLevelExperience = (int)(Mathf.Pow((float)Level,1.3f)*1000);
+					_nextLevelExperience = (int)(Mathf.Pow(Level,1.3f)*1000);
 					_updateLevel = Level;
 				}
 			return _nextLevelExperience;

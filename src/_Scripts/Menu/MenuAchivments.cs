@@ -82,7 +82,7 @@ public class MenuAchivments : SingletonBehaviour<MenuAchivments>
 				Decription[ i ].text = element.Description;
 				if( element.Global )
 				{					
-					float val = (float)GAchievementLibrary.dict[ categoryIndex ].GlobalValue / (float)element.MaxValue;
+					float val = (float)GAchievementLibrary.dict[ categoryIndex ].GlobalValue / element.MaxValue;
 					int percent = (int)Mathf.Clamp( val * 100, 0, 100 );
 					
 					if( percent < 100 )
@@ -152,7 +152,7 @@ public class MenuAchivments : SingletonBehaviour<MenuAchivments>
 				
 				if( element.Global )
 				{					
-					float val = (float)sets[ s ].GlobalValue / (float)element.MaxValue;
+					float val = (float)sets[ s ].GlobalValue / element.MaxValue;
 					int percent = (int)Mathf.Clamp( val * 100, 0, 100 );
 					
 					if( percent < 100 )

@@ -49,7 +49,7 @@ public class GeneratorBox : MonoBehaviour
 		if( coinsNumber == 1 )
 			progress = 0.5f;
 		else
-			progress = (float)coinNumber / (float)( coinsNumber - 1 );
+			progress = (float)coinNumber / ( coinsNumber - 1 );
 		
 		if( rigid )
 			progress = coinNumber * distanceIfRigid / ( sharedMesh.bounds.size.z * transform.localScale.z );

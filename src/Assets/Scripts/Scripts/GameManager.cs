@@ -112,7 +112,7 @@ public class GameManager : SingletonBehaviour<GameManager>
 	{
 		TutorialController.IsDone = !this.Tutorial;
 		GameManager.IsBonusLevel = false;
-		this.BonusLevelTime = this.BonusLevelBaseTime + this.BonusLevelTimePerLevel * (float)UserData.upgradeLevel_bonusLevel;
+		this.BonusLevelTime = this.BonusLevelBaseTime + this.BonusLevelTimePerLevel * UserData.upgradeLevel_bonusLevel;
 		this.MenuCamera = GameObject.FindGameObjectWithTag("MenuCamera").GetComponent<Camera>();
 		this.HudCamera = GameObject.FindGameObjectWithTag("HudCamera").GetComponent<Camera>();
 		this.EnableMenu(true);
@@ -142,7 +142,7 @@ public class GameManager : SingletonBehaviour<GameManager>
 		this._world = WorldManager.Instance;
 		this.NormalFarClipPlane = Camera.main.farClipPlane;
 		this.prevNormalSpeed = PlayerMove.Instance.speed;
-		this._accelerationPerSecond = (float)(this.MaxSpeed - this._playerMovment.initSpeed[this._playerMovment.initSpeed.Length - 1]) / this.AccelerateTime;
+		this._accelerationPerSecond = (this.MaxSpeed - this._playerMovment.initSpeed[this._playerMovment.initSpeed.Length - 1]) / this.AccelerateTime;
 	}
 
 	private void Update()
@@ -196,12 +196,12 @@ public class GameManager : SingletonBehaviour<GameManager>
 		if (!this.IsMaxSpeed)
 		{
 			this._playerMovment.speed += this._accelerationPerSecond * Time.deltaTime;
-			if (this._playerMovment.speed > (float)this.MaxSpeed)
+			if (this._playerMovment.speed > this.MaxSpeed)
 			{
-				this._playerMovment.speed = (float)this.MaxSpeed;
+				this._playerMovment.speed = this.MaxSpeed;
 				this.IsMaxSpeed = true;
 			}
-			this._playerMovment._animation.SpeedUp(this._playerMovment.speed / (float)this.MaxSpeed);
+			this._playerMovment._animation.SpeedUp(this._playerMovment.speed / this.MaxSpeed);
 		}
 	}
 
@@ -209,10 +209,10 @@ public class GameManager : SingletonBehaviour<GameManager>
 	{
 		this.TotalRaceTime += Time.deltaTime;
 		this.mod = (int)(this.TotalRaceTime / 30f);
-		this.MonsterLevelProbability[1] = Mathf.Min((float)this.mod * 0.1f, 1f);
-		this.MonsterLevelProbability[2] = Mathf.Min((float)((this.mod <= 1) ? 0 : (this.mod - 1)) * 0.2f, 1f);
-		this.MonsterLevelProbability[3] = Mathf.Min((float)((this.mod <= 2) ? 0 : (this.mod - 2)) * 0.1f, 1f);
-		this.MonsterLevelProbability[4] = Mathf.Min((float)((this.mod <= 3) ? 0 : (this.mod - 3)) * 0.1f, 1f);
+		this.MonsterLevelProbability[1] = Mathf.Min(this.mod * 0.1f, 1f);
+		this.MonsterLevelProbability[2] = Mathf.Min(((this.mod <= 1) ? 0 : (this.mod - 1)) * 0.2f, 1f);
+		this.MonsterLevelProbability[3] = Mathf.Min(((this.mod <= 2) ? 0 : (this.mod - 2)) * 0.1f, 1f);
+		this.MonsterLevelProbability[4] = Mathf.Min(((this.mod <= 3) ? 0 : (this.mod - 3)) * 0.1f, 1f);
 		this.totalProb = 0f;
 		foreach (float num in this.MonsterLevelProbability)
 		{

@@ -31,7 +31,7 @@ public class SplineInfo
                     for(int k = j + 1;  k < j + splineNodeArray.GetLength(1) / pieces - 2; k += 2)
                     {
                         Bezier bezier = new Bezier(splineNodeArray[i, k], splineNodeArray[i, k] - splineNodeArray[i, k - 1], splineNodeArray[i, k + 1] - splineNodeArray[i, k + 2], splineNodeArray[i, k + 2]);
-                        for (int m = 0; m < resolution; m++) interpolatedPart.Add(bezier.GetPointAtTime((1f / (float)resolution) * (float)m));
+                        for (int m = 0; m < resolution; m++) interpolatedPart.Add(bezier.GetPointAtTime((1f / resolution) * m));
                         interpolatedPart.Add(bezier.GetPointAtTime(1f));
                     }
                 }
@@ -187,7 +187,7 @@ public class SplineInfo
 		float distanceToPrev = distance - prg[pointer];
 		float distanceToNext = (interpolated[pointer + 1] - interpolated[pointer]).magnitude;
 		float ratio = distanceToPrev / distanceToNext;
-		float outRatio = (float)pointer / (float)pointsToCheck + ratio * (1f / (float)pointsToCheck);
+		float outRatio = (float)pointer / pointsToCheck + ratio * (1f / pointsToCheck);
 
 		return outRatio;
 	}

@@ -73,7 +73,7 @@ public class InfoBoard : SingletonBehaviour<InfoBoard> {
 		
 		if(LevelProgress!=null)
 		{
-			LevelProgress.fillAmount = (float)UserData.Experience/(float)UserData.NextLevelExperience;
+			LevelProgress.fillAmount = (float)UserData.Experience/UserData.NextLevelExperience;
 		}
 		
 		if(LevelLabel!=null)

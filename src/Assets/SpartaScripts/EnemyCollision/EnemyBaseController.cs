@@ -25,9 +25,9 @@ public class EnemyBaseController : MonoBehaviour
 	protected virtual void Awake()
 	{
 		this.dismount = base.GetComponent<StairDismount>();
-		this.dismount.OnReleaseEvent += new Action(this.OnRelease);
-		this.dismount.OnSpawnEvent += new Action(this.OnSpawn);
-		this.dismount.OnHitEvent += new Action(this.OnHit);
+		this.dismount.OnReleaseEvent += this.OnRelease;
+		this.dismount.OnSpawnEvent += this.OnSpawn;
+		this.dismount.OnHitEvent += this.OnHit;
 		this.MaxHP = ((this.HeratsObjects.Length <= 0) ? 1 : this.HeratsObjects.Length);
 		this._hitPoints = this.MaxHP;
 		if (this.HeratsObjects.Length > 0)
