@@ -403,8 +403,7 @@ public class UserData : MonoBehaviour{
 	}
 
 	public static bool IsItemUsed(EItemType itemType,int itemLevel){
-		bool itemUsed = false;
-		return itemUsed;
+		return false;
 	}
 
 	public static void ResetEvent(){
@@ -479,8 +478,7 @@ public class UserData : MonoBehaviour{
 	}
 
     public static bool IsItemOwned(EItemType itemType,int itemLevel){
-		bool itemOwned = false;
-		return itemOwned;
+		return false;
 	}
 	public static void OwnItem(EItemType itemType,int itemLevel){
 		

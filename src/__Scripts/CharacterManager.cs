@@ -396,8 +396,7 @@ public class CharacterManager : SingletonBehaviour<CharacterManager>
     }
     public bool IsUfoPlaying()
     {
-        bool val = false;
-        return val;
+        return false;
     }
 	
 	public void ResetModel()

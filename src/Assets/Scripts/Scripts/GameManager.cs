@@ -183,12 +183,12 @@ public class GameManager : SingletonBehaviour<GameManager>
 		SummaryScreenMgr.dataToSave = true;
 		SummaryScreenMgr.Kills = this._totalKills;
 		SummaryScreenMgr.Passed = this._totalEnemies - this._totalKills;
-		Dictionary<string, string> dictionary = new Dictionary<string, string>();
-		dictionary.Add("Coins", UserData.raceCoins.ToString());
-		dictionary.Add("Score", UserData.racePoints.ToString());
-		dictionary.Add("Time", this.TotalRaceTime.ToString());
-		dictionary.Add("Kills", this._totalKills.ToString());
-		FlurryController.FlurryEndTimedEvent("Menu Play Time", dictionary);
+		Dictionary<string, string> flurryParams = new Dictionary<string, string>();
+		flurryParams.Add("Coins", UserData.raceCoins.ToString());
+		flurryParams.Add("Score", UserData.racePoints.ToString());
+		flurryParams.Add("Time", this.TotalRaceTime.ToString());
+		flurryParams.Add("Kills", this._totalKills.ToString());
+		FlurryController.FlurryEndTimedEvent("Menu Play Time", flurryParams);
 	}
 
 	private void UpdateSpeed()
@@ -214,15 +214,15 @@ public class GameManager : SingletonBehaviour<GameManager>
 		this.MonsterLevelProbability[3] = Mathf.Min(((this.mod <= 2) ? 0 : (this.mod - 2)) * 0.1f, 1f);
 		this.MonsterLevelProbability[4] = Mathf.Min(((this.mod <= 3) ? 0 : (this.mod - 3)) * 0.1f, 1f);
 		this.totalProb = 0f;
-		foreach (float num in this.MonsterLevelProbability)
+		foreach (float probability in this.MonsterLevelProbability)
 		{
-			this.totalProb += num;
+			this.totalProb += probability;
 		}
-		float num2 = 0f;
+		float cumulative = 0f;
 		for (int j = 0; j < this.MonsterNormalizedProbability.Length; j++)
 		{
-			this.MonsterNormalizedProbability[j] = num2 + this.MonsterLevelProbability[j] / this.totalProb;
-			num2 = this.MonsterNormalizedProbability[j];
+			this.MonsterNormalizedProbability[j] = cumulative + this.MonsterLevelProbability[j] / this.totalProb;
+			cumulative = this.MonsterNormalizedProbability[j];
 		}
 	}
 
@@ -264,7 +264,7 @@ public class GameManager : SingletonBehaviour<GameManager>
 	private void PrepareLevel(bool bonusLevel, float fadeTime, Color color)
 	{
 		CharacterManager.Instance.StopPlayerUp();
-		bool isBonusLevel = GameManager.IsBonusLevel;
+		bool wasBonusLevel = GameManager.IsBonusLevel;
 		GameManager.IsBonusLevel = bonusLevel;
 		Camera.main.GetComponent<SmoothFollow>().enabled = true;
 		if (GameManager.IsBonusLevel)
@@ -278,7 +278,7 @@ public class GameManager : SingletonBehaviour<GameManager>
 		else
 		{
 			Camera.main.farClipPlane = this.NormalFarClipPlane;
-			WorldManager.Instance.OnNormalLevel(isBonusLevel);
+			WorldManager.Instance.OnNormalLevel(wasBonusLevel);
 			this._playerMovment.Stop();
 			CharacterManager.Instance.ShowTool();
 		}
@@ -313,14 +313,12 @@ public class GameManager : SingletonBehaviour<GameManager>
 	{
 		yield return new WaitForSeconds(seconds);
 		this.PrepareLevel(bonusLevel, fadeTime, color);
-		yield break;
 	}
 
 	private IEnumerator WaitForRun(float seconds)
 	{
 		yield return new WaitForSeconds(seconds);
 		this.RunLevel();
-		yield break;
 	}
 
 	public static void LoadMenu()
@@ -359,9 +357,9 @@ public class GameManager : SingletonBehaviour<GameManager>
 		this.IsBossBattle = false;
 	}
 
-	public void AddPoint(bool marines)
+	public void AddPoint(bool killed)
 	{
-		if (marines)
+		if (killed)
 		{
 			this._totalKills++;
 		}

@@ -89,12 +89,12 @@ public class EnemyBaseController : MonoBehaviour
 			this.dismount.OnHit(force, velocity, angularVelocity, player);
 			if (player)
 			{
-				int num = 2 + WorldManager.Random.Next() % Mathf.Max(this.MaxHP / 2, 1);
+				int coins = 2 + WorldManager.Random.Next() % Mathf.Max(this.MaxHP / 2, 1);
 				if (WorldManager.Random.NextDouble() < 0.5)
 				{
-					num++;
+					coins++;
 				}
-				this.dismount.DropCoins(base.transform.position, num);
+				this.dismount.DropCoins(base.transform.position, coins);
 			}
 			NGuiHud.Instance.AddBonusPoints(this.MaxHP * 5);
 			ScoreScript.Instance.OnAchivment(GAchievement.EAchivmentType.BonusLevel, true, 1);

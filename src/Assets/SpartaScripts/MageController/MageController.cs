@@ -36,24 +36,24 @@ public class MageController : EnemyBaseController
 
 	public void Throw()
 	{
-		Vector3 a = base.transform.position - PlayerMove.Instance.worldPositionOnSpline;
-		float magnitude = a.magnitude;
-		if (magnitude < 35f)
+		Vector3 offset = base.transform.position - PlayerMove.Instance.worldPositionOnSpline;
+		float distance = offset.magnitude;
+		if (distance < 35f)
 		{
-			Vector3 vector = PlayerMove.ProjectOntoPlane(a, base.transform.forward);
-			vector = PlayerMove.ProjectOntoPlane(vector, base.transform.up);
-			if (vector.magnitude < 1f)
+			Vector3 sideOffset = PlayerMove.ProjectOntoPlane(offset, base.transform.forward);
+			sideOffset = PlayerMove.ProjectOntoPlane(sideOffset, base.transform.up);
+			if (sideOffset.magnitude < 1f)
 			{
-				float num = Mathf.Sqrt(-2f * this.BallThrowPoint.localPosition.y / Physics.gravity.y);
-				float num2 = PlayerMove.Instance.speed * num;
-				float num3 = magnitude - num2;
-				float num4 = num3 / num;
-				num4 = Mathf.Min(num4, 16f);
+				float fallTime = Mathf.Sqrt(-2f * this.BallThrowPoint.localPosition.y / Physics.gravity.y);
+				float playerRun = PlayerMove.Instance.speed * fallTime;
+				float ballRun = distance - playerRun;
+				float ballSpeed = ballRun / fallTime;
+				ballSpeed = Mathf.Min(ballSpeed, 16f);
 				GameObject element = this.Cache.GetElement();
 				element.transform.position = this.BallThrowPoint.position;
 				element.transform.rotation = this.BallThrowPoint.rotation;
-				element.rigidbody.velocity = base.transform.forward * num4;
-				element.GetComponent<MageBallController>().SetLifeTime(num + 0.5f);
+				element.rigidbody.velocity = base.transform.forward * ballSpeed;
+				element.GetComponent<MageBallController>().SetLifeTime(fallTime + 0.5f);
 				element.SetActive(true);
 			}
 		}

@@ -101,10 +101,10 @@ public class MecanimController : MonoBehaviour
 
 	private void ShakeCamera()
 	{
-		SmoothFollow component = Camera.main.GetComponent<SmoothFollow>();
-		if (component != null)
+		SmoothFollow follow = Camera.main.GetComponent<SmoothFollow>();
+		if (follow != null)
 		{
-			component.ShakeCamera(SmoothFollow.EShakeType.Deadth);
+			follow.ShakeCamera(SmoothFollow.EShakeType.Deadth);
 		}
 	}
 
@@ -115,8 +115,8 @@ public class MecanimController : MonoBehaviour
 			this._state = this._animator.GetCurrentAnimatorStateInfo(0);
 			if (this._state.IsTag("MainIdle") && !this._waitingForIdleAnimation)
 			{
-				int num = 2 + WorldManager.Random.Next() % 6;
-				base.Invoke("StartIdleAnimation", (float)num);
+				int delay = 2 + WorldManager.Random.Next() % 6;
+				base.Invoke("StartIdleAnimation", delay);
 				this._waitingForIdleAnimation = true;
 			}
 		}
@@ -239,12 +239,12 @@ public class MecanimController : MonoBehaviour
 
 	public void PlayJump()
 	{
-		float num = (float)WorldManager.Random.NextDouble();
-		if (num < 0.333f)
+		float roll = (float)WorldManager.Random.NextDouble();
+		if (roll < 0.333f)
 		{
 			this.jumpType = 0f;
 		}
-		else if (num < 0.666f)
+		else if (roll < 0.666f)
 		{
 			this.jumpType = 0.5f;
 		}
