@@ -46,7 +46,7 @@ public class DailyChallenge : SingletonBehaviour<DailyChallenge>
         texturePartOffset = 1.0f / textureSize;
         texturePictureOffset = 1.0f / ChanalngeLength;
         _uvStartRect = MenuDailyChallange._uvStartRect;
-        _uvStartMeshRect = new Rect(0, 0, 1, 0.125f);
+        _uvStartMeshRect = new Rect(0, 0, 1, texturePictureOffset);
 
     }
 
@@ -155,7 +155,7 @@ public class DailyChallenge : SingletonBehaviour<DailyChallenge>
     {
         SingletonBehaviour<DailyChallenge>.Instance.PartNumber = 0;
         SingletonBehaviour<DailyChallenge>.Instance.ChallengeId++;
-        if (SingletonBehaviour<DailyChallenge>.Instance.ChallengeId > 6)
+        if (SingletonBehaviour<DailyChallenge>.Instance.ChallengeId > MaxChallengeId)
         {
             SingletonBehaviour<DailyChallenge>.Instance.ChallengeId = 0;
         }

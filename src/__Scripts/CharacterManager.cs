@@ -519,7 +519,7 @@ public class CharacterManager : SingletonBehaviour<CharacterManager>
         ImmportalParticles.Play();
         CharacterMovment.Respawn();
         RemoveImmortal();
-        Life = 2 + UserData.upgradeLevel_energy;
+        Life = BaseMaxLife + UserData.upgradeLevel_energy;
         NGuiHud.Instance.SetHearts(Life);
     }
 
@@ -527,7 +527,7 @@ public class CharacterManager : SingletonBehaviour<CharacterManager>
     {
 
         CharacterMovment.Revive();
-        Life = 2 + UserData.upgradeLevel_energy;
+        Life = BaseMaxLife + UserData.upgradeLevel_energy;
         NGuiHud.Instance.SetHearts(Life);
     }
 

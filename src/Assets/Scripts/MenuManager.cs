@@ -298,7 +298,7 @@ public class MenuManager : SingletonBehaviour<MenuManager>
 		{
 			FlurryController.FlurryLogEvent("Menu Play Tap", false);
 
-			SingletonBehaviour<CharacterManager>.Instance.MaxLife = 2 + ((UserData.upgradeLevel_energy));
+			SingletonBehaviour<CharacterManager>.Instance.MaxLife = SingletonBehaviour<CharacterManager>.Instance.BaseMaxLife + UserData.upgradeLevel_energy;
 			SingletonBehaviour<CharacterManager>.Instance.Life = SingletonBehaviour<CharacterManager>.Instance.MaxLife;
 			SingletonBehaviour<CharacterManager>.Instance.MultiplierTime = SingletonBehaviour<CharacterManager>.Instance.BaseMultiplierTime + SingletonBehaviour<CharacterManager>.Instance.BaseMultiplierPerLevel * UserData.upgradeLevel_multiplier;
 			SingletonBehaviour<CharacterManager>.Instance.ImmortalityNumber = UserData.upgradeLevel_immortal;

@@ -39,16 +39,16 @@ public class MenuDailyChallange : SingletonBehaviour<MenuDailyChallange>
 	
 	void Start()
 	{
-		for( int i = 0; i < 6; i++ )
+		for( int i = 0; i < DailyChallenge.MaxChallengeId; i++ )
 			PrizeText[i].text = "($) " + Prizes[ i ].ToString();
 			
-		PrizeText[6].text = "Mystery Box";
+		PrizeText[DailyChallenge.MaxChallengeId].text = "Mystery Box";
 		Init();
 	}
 
 	public void GivePrize()
 	{		
-		if( DailyChallenge.Instance.ChallengeId < 6 )
+		if( DailyChallenge.Instance.ChallengeId < DailyChallenge.MaxChallengeId )
 		{
 			UserData.Coins += Prizes[ DailyChallenge.Instance.ChallengeId ];
 		}
