@@ -1,6 +1,6 @@
 using UnityEngine;
 
-// Slot type of CharacterManager.Cameras; the files use no member of it.
+// Slot type of CharacterManager.Cameras; the game uses no member of it.
 public class CameraTargets : MonoBehaviour
 {
 }

@@ -243,10 +243,10 @@ public class ItemController : MonoBehaviour
 	{
 		if(diamondlvl)
 		{
-			Transform a = transform.FindChild("InfoPrice");
-			if(a!=null)
+			Transform infoPrice = transform.FindChild("InfoPrice");
+			if(infoPrice!=null)
 			{
-				PriceText = a.GetComponent<UILabel>();
+				PriceText = infoPrice.GetComponent<UILabel>();
 			}
 			Prepare();
 		SetItemlevel(itemLevel);
